@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AnimalDatas 
+{
+	public class BullData
+	{
+	
+	}
+	
+	public class CowData
+	{
+	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CPlayer : MObject {
+
+	public CPlayer ()
+	{
+		
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollideButtonHandler : ButtonHandler {
+
+	public override void OnClick ()
+	{
+		playUIManager.OnCollide();
+	}
+}

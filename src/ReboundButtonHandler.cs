@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ReboundButtonHandler : ButtonHandler {
+
+	public override void OnClick()
+	{
+		playUIManager.OnRebound();
+	}
+}

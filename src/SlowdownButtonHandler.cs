@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SlowdownButtonHandler : ButtonHandler
+{
+	public override void OnClick()
+	{
+		playUIManager.OnSlowDown();
+	}
+}

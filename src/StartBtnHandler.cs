@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class StartBtnHandler : BtnHandler {
+
+		WorldController worldController;
+
+		void Start () {
+				Init ();
+		}
+		
+		void Update () {
+		}
+
+		public override void Init(){
+				worldController = GameObject.Find ("World").gameObject.GetComponent <WorldController>();
+				base.Init ();
+		}
+		
+		public override bool OnTouchDown(){
+				return base.OnTouchDown ();
+		}
+		
+		public override bool OnTouchDownStart(){
+				worldController.OnStart ();
+				return base.OnTouchDownStart();
+		}
+		
+		public override bool OnTouchDownUp(){
+				return base.OnTouchDownUp ();
+		}
+}
