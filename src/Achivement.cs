@@ -262,7 +262,7 @@ public class AchivementManager
 		// visitId must be 0 to NUM-1; any other value throws IndexOutOfRangeException.
 		return achs[visitId];
 	}
-	public bool CheckNewUnlock( int visitId, int addNum)
+	public bool CheckNewUnlock( int visitId, int addNum = 1)
 	{
 		Achivement ach = GetAch( visitId);
 		switch ( visitId)

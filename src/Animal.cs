@@ -123,7 +123,7 @@ public class Animal : BaseGameEntity
 		this.isAI = isAI;
 		this.worldController = worldController;
 		propertyMatchine = new PropertyMachine<Animal>(this);
-		threat = new Threat ();
+		threat = new Threat.Threat ();
 		runningData = new RunningData ();
 		targetLockMark = new TargetLockMark ();
 
@@ -175,7 +175,7 @@ public class Animal : BaseGameEntity
 	private RunningData runningData;
 
 	private GameObject markObject;
-	private Threat threat;
+	private Threat.Threat threat;
 	private SkillManager skillManager = new SkillManager();
 	private TargetLockMark targetLockMark;
 
@@ -209,7 +209,7 @@ public class Animal : BaseGameEntity
 		return threat.IsThreat() || trackedMissile.Count>0;
     }
 
-	public Threat GetThreat()
+	public Threat.Threat GetThreat()
     {
 		return threat;
     }

@@ -176,7 +176,7 @@ public class GameData
 		depotData.maxCanPlayDiaryId = 30;
 		for( int i = 0; i < depotData.maxCanPlayDiaryId; i++)
 		{
-			DataDiary item = depotData.GetData_Diary(i);
+			DepotData_Diary item = depotData.GetData_Diary(i);
 			depotData.dataDiarys[i].unlock = true;
 			depotData.dataDiarys[i].starNum = (i % 3) +1;
 		}

@@ -42,7 +42,7 @@ public class HealthProgress : MonoBehaviour {
 		pot.y += 2f;
 		transform.position = pot;
 		
-		if(animal.worldController.gameState == GameState.Loading)
+		if(animal.worldController.gameState == WorldController.GameState.PERPARE)
 		{
 			transform.localRotation = Quaternion.identity;
 		} else {

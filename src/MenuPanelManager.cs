@@ -207,8 +207,8 @@ public class MenuPanelManager : MonoBehaviour , IPanel{
 	
 	private void BuyBull(){
 		int price = GetBullPrice();
-		if(GameData.Instance().permanentData.gemNum >= 0){
-			GameData.Instance().permanentData.gemNum += price;
+		if(GameData.Instance().permanentData.gemNum >= price){
+			GameData.Instance().permanentData.gemNum -= price;
 			// After the purchase the top HUD is resynced from permanentData and the price button
 			// is hidden.
 			GameData.Instance().HasSeletedBull = true;

@@ -218,8 +218,8 @@ public class NewDiaryPanelManager : MonoBehaviour , IPanel{
 	
 	public void UnlockNewDiary(Diary diary){
 		int gemCost = diary.GemCost;
-		if(GameData.Instance().permanentData.gemNum >= 0){
-			GameData.Instance().permanentData.gemNum += gemCost;
+		if(GameData.Instance().permanentData.gemNum >= gemCost){
+			GameData.Instance().permanentData.gemNum -= gemCost;
 			MainPanelManager.Instance().CorrectionNum();
 			MainPanelManager.Instance().UpdateUI();
 			

@@ -161,7 +161,7 @@ public class Weapon
             HasParts1Num -= Parts1Num;
             HasParts2Num -= Parts2Num;
 
-            GameData.Instance().permanentData.gemNum += gemNum;
+            GameData.Instance().permanentData.gemNum -= gemNum;
             MainPanelManager.Instance().CorrectionNum();
             MainPanelManager.Instance().UpdateUI();
         }
@@ -282,7 +282,7 @@ public class Weapon
             HasParts1Num -= Parts1Num;
             HasParts2Num -= Parts2Num;
             
-            GameData.Instance().permanentData.gemNum += gemNum;
+            GameData.Instance().permanentData.gemNum -= gemNum;
             MainPanelManager.Instance().CorrectionNum();
             MainPanelManager.Instance().UpdateUI();
         }

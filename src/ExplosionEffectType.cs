@@ -1,0 +1,10 @@
+/*
+ * Which explosion effect InteractHandlerMananger plays.
+ */
+public enum ExplosionEffectType
+{
+	NONE,
+	BOMB,
+	BigCLAMP_BOMB,
+	BEER_BOMB
+}

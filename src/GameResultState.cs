@@ -1,0 +1,9 @@
+/*
+ * How the last level ended (GameState).
+ */
+public enum GameResultState
+{
+	EMPTY,
+	VICTORY,
+	FAILED
+}

@@ -1,0 +1,28 @@
+/*
+ * What the player did with an object; scored by ScoreCount and shown by S_InfPanelManager.
+ */
+public enum InteractAction
+{
+	ACCESS,
+	ATTACK,
+	BOMB_BLAST,
+	BOWLINGSOCRE,
+	CANNON_LAUNCH,
+	CAR_CRASH,
+	COLLIDE,
+	COMPLETED_TASK,
+	FIGHT,
+	HIT_CONVEYOR,
+	JUMPON,
+	JUMPOVER,
+	MISSION_COMPLETED,
+	NEWDAY,
+	OVERTHEWALL,
+	RESET_POSITION,
+	ROCKET_RIDE,
+	SHOTSUCCESS,
+	SURVIVAL,
+	TONGUE,
+	TREADMILL,
+	TREBUCHET_PROJECTILE
+}

@@ -1,0 +1,9 @@
+/*
+ * Whether a level is being played or paused (GameState).
+ */
+public enum PlayState
+{
+	EMPTY,
+	PLAY,
+	PAUSE
+}

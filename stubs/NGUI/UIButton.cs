@@ -1,0 +1,8 @@
+// Stand-in for NGUI 3's UIButton (NGUI is not rebuilt). isEnabled switches the button on and off; as in
+// NGUI for a button without a collider, that is the component's enabled flag.
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+	public bool isEnabled { get { return enabled; } set { enabled = value; } }
+}

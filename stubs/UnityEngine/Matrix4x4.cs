@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.Matrix4x4 (the engine is not rebuilt): only the scale matrices the GUI code sets.
+namespace UnityEngine
+{
+	public struct Matrix4x4
+	{
+		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+
+		public static Matrix4x4 identity { get { return Scale(Vector3.one); } }
+
+		public static Matrix4x4 Scale(Vector3 v)
+		{
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = v.x; m.m11 = v.y; m.m22 = v.z; m.m33 = 1f;
+			return m;
+		}
+	}
+}
