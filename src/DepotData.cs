@@ -30,7 +30,7 @@ public class DepotData : RWData
 		Debug.Log (" construct depot data");
 	}
 	
-	public static readonly string prefsKey = "DepotData";
+	public static string prefsKey = "DepotData";
 	
 	public DepotData_Ach GetData_Ach(int id)
 	{

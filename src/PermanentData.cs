@@ -10,7 +10,7 @@ using UnityEngine;
 public class PermanentData:RWData
 {
 
-	public static readonly string prefsKey = "PermanentData";
+	public static string prefsKey = "PermanentData";
 
 	public int score;
 	public int fightWinNum;

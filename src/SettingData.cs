@@ -26,7 +26,7 @@ public class SettingData : RWData
     public bool isShowMoreGame;
     public bool firstPay = false;
 
-	public static readonly string prefsKey = "SettingData";
+	public static string prefsKey = "SettingData";
 	
 	public SettingData()
 	{

@@ -11,9 +11,8 @@ public class TaskTests
 	public void LevelTaskCompletesOnceItsTargetIsReached()
 	{
 		EngineHost.Reset();
-		GameData.Load();
-		LvTaskMgr lvTaskMgr = new TaskManager().lvTaskMgr;
-		DiaryManager diaryMgr = new DiaryManager();
+		LvTaskMgr lvTaskMgr = GameInstance.Instance().TaskMgr.lvTaskMgr;
+		DiaryManager diaryMgr = GameInstance.Instance().DiaryMgr;
 		for (int i = 0; i < DiaryManager.DIARY_NUM; i++)
 		{
 			Assert.NotNull(lvTaskMgr.GetTask(diaryMgr.GetDiary(i).TaskId));
@@ -38,8 +37,7 @@ public class TaskTests
 		try
 		{
 			EngineHost.Reset();
-			GameData.Load();
-			DailyTaskManager dailyTaskMgr = new TaskManager().dailyTaskMgr;
+			DailyTaskManager dailyTaskMgr = GameInstance.Instance().TaskMgr.dailyTaskMgr;
 			dailyTaskMgr.InitRecord();
 			MTask kills = dailyTaskMgr.tasks[3];
 			for (int i = 1; i < kills.TargetNum; i++)

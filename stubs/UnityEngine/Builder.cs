@@ -3,7 +3,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -44,11 +46,13 @@ namespace UnityEngine
 		}
 
 		// Scene (root null: lines at indent 0 are roots) or prefab body (under root). Indent is two spaces a level;
-		// "Name: A, B" makes a child of the object one level up with those components, "field = path" sets that
-		// field of the object one level up to the loaded resource ("tag = T" and "active = false" set the object's).
+		// "Name: A, B" makes a child of the object one level up with those components; "field = value" and
+		// "list -> Method" lines (see SetField, Wire) act on the object one level up once the whole tree is built:
+		// the field lines first, then the filling of the fields left null, then the wiring.
 		internal static List<GameObject> Build(IEnumerable<string> lines, GameObject root)
 		{
 			List<GameObject> roots = new List<GameObject>(), built = new List<GameObject>();
+			List<KeyValuePair<GameObject, string>> sets = new List<KeyValuePair<GameObject, string>>(), wires = new List<KeyValuePair<GameObject, string>>();
 			List<Transform> level = new List<Transform>();
 			level.Add(root == null ? null : root.transform);
 			if (root != null) built.Add(root);
@@ -59,11 +63,12 @@ namespace UnityEngine
 				if (line.Length == 0) continue;
 				if (indent >= level.Count) { Debug.LogError("Too deep an indent: " + raw); continue; }
 				Transform up = level[indent];
-				int eq = line.IndexOf('='), colon = line.IndexOf(':');
+				int eq = line.IndexOf('='), arrow = line.IndexOf("->"), colon = line.IndexOf(':');
+				if (arrow >= 0 && (eq < 0 || arrow < eq)) eq = arrow;
 				if (eq >= 0 && (colon < 0 || eq < colon))
 				{
 					if (up == null) Debug.LogError("A field line needs an object above it: " + raw);
-					else SetField(up.gameObject, line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim());
+					else (eq == arrow ? wires : sets).Add(new KeyValuePair<GameObject, string>(up.gameObject, line));
 					continue;
 				}
 				GameObject g = new GameObject(colon < 0 ? line : line.Substring(0, colon).Trim());
@@ -73,7 +78,17 @@ namespace UnityEngine
 				level.RemoveRange(indent + 1, level.Count - indent - 1);
 				level.Add(g.transform);
 			}
-			Fill(built);
+			foreach (KeyValuePair<GameObject, string> kv in sets)
+			{
+				int eq = kv.Value.IndexOf('=');
+				SetField(kv.Key, kv.Value.Substring(0, eq).Trim(), kv.Value.Substring(eq + 1).Trim());
+			}
+			Fill(built, root != null);
+			foreach (KeyValuePair<GameObject, string> kv in wires)
+			{
+				int arrow = kv.Value.IndexOf("->");
+				Wire(kv.Key, kv.Value.Substring(0, arrow).Trim(), kv.Value.Substring(arrow + 2).Trim());
+			}
 			return roots;
 		}
 
@@ -103,21 +118,44 @@ namespace UnityEngine
 			}
 		}
 
+		// The component of g (the game's own first) that has a serialized field of that name.
+		static Component Holder(GameObject g, string field, out FieldInfo f)
+		{
+			f = null;
+			foreach (Component c in g.comps.OrderBy(x => Own(x.GetType()) ? 0 : 1))
+				if ((f = Fields(c.GetType()).Find(x => x.Name == field)) != null) return c;
+			return null;
+		}
+
+		// "tag = T", "active = false", "enabled = false" (the object's first Behaviour); else the serialized field of
+		// that name: "./A/B" or "." the object of the same hierarchy by path from its root (or the root), a number,
+		// flag or enum name for such a field, else Resources.Load(value); a component type takes the object's component
+		// of that type; an array or List gets the value appended.
 		static void SetField(GameObject g, string field, string value)
 		{
 			if (field == "tag") { g.tag = value; return; }
 			if (field == "active") { g.selfActive = value != "false"; return; }
-			foreach (Component c in g.comps)
+			FieldInfo f;
+			Component c = Holder(g, field, out f);
+			if (c == null && field == "enabled" && g.GetComponent<Behaviour>() != null) { g.GetComponent<Behaviour>().enabled = value != "false"; return; }
+			if (c != null)
 			{
-				FieldInfo f = null;
-				for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
-					f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f == null) continue;
 				Type type = f.FieldType, elem = type.IsArray ? type.GetElementType() : IsList(type) ? type.GetGenericArguments()[0] : type;
 				bool comp = typeof(Component).IsAssignableFrom(elem);
-				Object asset = Resources.Load(value, comp ? typeof(GameObject) : elem);
-				object v = comp && asset != null ? (object)((GameObject)asset).GetComponent(elem) : asset;
-				if (v == null) Debug.LogError("Resources/" + value + " has no " + elem.Name + " for " + g.name + "." + field);
+				object v;
+				if (value == "." || value.StartsWith("./"))
+				{
+					Transform tf = value == "." ? g.transform.root : g.transform.root.Find(value.Substring(2));
+					v = tf == null ? null : comp ? (object)tf.GetComponent(elem) : elem == typeof(GameObject) ? tf.gameObject : null;
+				}
+				else if (elem.IsEnum) v = Enum.Parse(elem, value);
+				else if (elem.IsPrimitive) v = Convert.ChangeType(value, elem, CultureInfo.InvariantCulture);
+				else
+				{
+					Object asset = Resources.Load(value, comp ? typeof(GameObject) : elem);
+					v = comp && asset != null ? (object)((GameObject)asset).GetComponent(elem) : asset;
+				}
+				if (v == null) Debug.LogError((value.StartsWith(".") ? value : "Resources/" + value) + " has no " + elem.Name + " for " + g.name + "." + field);
 				if (type.IsArray)
 				{
 					Array old = (Array)f.GetValue(c) ?? Array.CreateInstance(elem, 0), a = Array.CreateInstance(elem, old.Length + 1);
@@ -134,6 +172,35 @@ namespace UnityEngine
 				return;
 			}
 			Debug.LogError("No field " + field + " on " + g.name);
+		}
+
+		// "list -> Method" / "field.list -> Method": adds to the EventDelegate list (of g's component that has it, or
+		// of the component held in that field) a delegate calling Method, whatever its access, on the nearest
+		// component (g, then its ancestors) that has it.
+		static void Wire(GameObject g, string list, string method)
+		{
+			int dot = list.IndexOf('.');
+			FieldInfo f;
+			Component c = Holder(g, dot < 0 ? list : list.Substring(0, dot), out f);
+			if (c != null && dot >= 0)
+			{
+				c = f.GetValue(c) as Component;
+				f = c == null ? null : Fields(c.GetType()).Find(x => x.Name == list.Substring(dot + 1));
+			}
+			List<EventDelegate> target = f == null ? null : f.GetValue(c) as List<EventDelegate>;
+			if (target == null) { Debug.LogError("No EventDelegate list " + list + " on " + g.name); return; }
+			for (Transform t = g.transform; t != null; t = t.parent)
+				foreach (Component m in t.gameObject.comps)
+					for (Type ty = m.GetType(); ty != null; ty = ty.BaseType)
+						foreach (MethodInfo mi in ty.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						{
+							if (mi.Name != method) continue;
+							Delegate d = Delegate.CreateDelegate(typeof(EventDelegate.Callback), m, mi, false);
+							if (d == null) continue;
+							target.Add(new EventDelegate((EventDelegate.Callback)d));
+							return;
+						}
+			Debug.LogError("No method " + method + "() for " + g.name + "." + list);
 		}
 
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
@@ -159,7 +226,7 @@ namespace UnityEngine
 
 		// ---- filling the fields left null when a scene or prefab is built ----
 
-		static void Fill(List<GameObject> scope)
+		static void Fill(List<GameObject> scope, bool prefab)
 		{
 			List<Component> queue = new List<Component>();
 			foreach (GameObject g in scope) queue.AddRange(g.comps);
@@ -170,7 +237,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in Fields(c.GetType()))
 				{
 					if (f.GetValue(c) != null) continue;
-					object v = Blank(f.FieldType, 0) ?? Reference(c, f, scope, queue);
+					object v = Blank(f.FieldType, 0) ?? Reference(c, f, scope, queue, prefab);
 					if (v != null) f.SetValue(c, v);
 				}
 			}
@@ -189,9 +256,9 @@ namespace UnityEngine
 			return o;
 		}
 
-		// A game script type: the one in scope (the scene, or the prefab), else a new child carrying it; an engine
-		// or NGUI component or a GameObject: a new blank child named after the field.
-		static object Reference(Component c, FieldInfo f, List<GameObject> scope, List<Component> queue)
+		// A game script type: the one in scope (the scene, or the prefab), else (scene) a new child carrying it or
+		// (prefab) null; an engine or NGUI component or a GameObject: a new blank child named after the field.
+		static object Reference(Component c, FieldInfo f, List<GameObject> scope, List<Component> queue, bool prefab)
 		{
 			Type t = f.FieldType;
 			bool go = t == typeof(GameObject);
@@ -202,7 +269,7 @@ namespace UnityEngine
 					Component found = g.GetComponent(t);
 					if (found != null) return found;
 				}
-			if (t.IsAbstract) return null;
+			if (t.IsAbstract || prefab && !go && Own(t)) return null;
 			GameObject child = new GameObject(f.Name);
 			child.transform.Attach(c.transform);
 			scope.Add(child);
@@ -271,6 +338,17 @@ namespace UnityEngine
 		{
 			result = value;
 			if (value == null || value is string || value.GetType().IsValueType) return true;
+			EventDelegate ed = value as EventDelegate;
+			if (ed != null)
+			{
+				// A callback on a component of the copied hierarchy calls the copy's.
+				Object mappedTarget;
+				EventDelegate.Callback call = ed.callback;
+				if (call != null && call.Target is Object && map.TryGetValue((Object)call.Target, out mappedTarget))
+					call = (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), mappedTarget, call.Method);
+				result = new EventDelegate(call) { oneShot = ed.oneShot };
+				return true;
+			}
 			Object o = value as Object;
 			if (o != null)
 			{

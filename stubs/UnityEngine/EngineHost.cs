@@ -83,6 +83,7 @@ namespace UnityEngine
 			objects.Clear(); destroys.Clear(); invokes.Clear(); loadOps.Clear(); Coroutine.all.Clear();
 			pendingLoad = null;
 			quit = quitRequested = false;
+			Exceptions = 0;
 			suspend = template = 0;
 			Resources.cache.Clear();
 			PlayerPrefs.Unload();
