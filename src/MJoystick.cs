@@ -1,7 +1,8 @@
 /*
  * The play screen's floating joystick: a touch that starts in the lower-left quarter of the screen puts
  * the joystick's centre there; while it is held JoystickAxis is (touch - centre) / radius, at most 1 long.
- * Raises On_JoystickMoveStart on the first move, On_JoystickMove while held and On_JoystickMoveEnd on release.
+ * Raises On_JoystickMoveStart on the first move, On_JoystickMove while held and On_JoystickMoveEnd on release
+ * (a finished move also counts for the play tutorial).
  * Its child objects (the pad) show only while touched, unless SetAlwaysShowing(true).
  */
 using UnityEngine;
@@ -102,6 +103,7 @@ public class MJoystick : MonoBehaviour
 		{
 			moving = false;
 			if (On_JoystickMoveEnd != null) On_JoystickMoveEnd(this);
+			GameInstance.Instance().OnJoystickOver();
 		}
 	}
 }

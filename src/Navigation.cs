@@ -102,7 +102,7 @@ public class Navigation {
 
     public static void RelaseObject() {
         validate = true;
-        obstacleRegions.Clear();
+        if (obstacleRegions != null) obstacleRegions.Clear();
         obstacleRegions = null;
     }
 

@@ -51,6 +51,7 @@ public class PlayerAIControllerNew : PlayerController {
         // The index may exceed the line count at this point. It is wrapped modulo lineCount before
         // use, so start 4 with 5 lines gives 5, then 0.
         navigationInfo.curLineIndex = Navigation.startLineIndex + 1;
+		GetLines();
 		InitComponent();
         descison = new Decision();		
 	}
@@ -88,6 +89,7 @@ public class PlayerAIControllerNew : PlayerController {
                     aindex++;
                 }
             }
+            Navigation.InitTrackLengths();
         }
 	}
 	

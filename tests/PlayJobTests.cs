@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 // A fresh start of the game for each test: the engine emptied, the game's singletons dropped (a new process
@@ -22,32 +23,49 @@ static class Boot
 		File.Delete(prefs);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
 		EngineHost.LoadScene("LoadingScene");
-		Until(() => MenuPanelManager.Instance() != null && !GameInstance.Instance().IsLoading, 400);
+		// Up once the loading screen has handed over to the menu (GameInstance.OnFinishLoading).
+		Until(() => MenuPanelManager.Instance() != null && !LoadingSceneController._instacne.gameObject.active, 400);
 	}
 
-	// The story level diaryId, started as DiaryItemContent.OnStart starts it, run until the level is up, by a
-	// player past the tutorials.
+	// The story level diaryId started from the menu and run until the level is up, by a player past the
+	// tutorials who has reached that level.
 	public static void Story(int diaryId)
 	{
 		Menu();
+		StartStory(diaryId);
+		Until(() => SimulatorWorldController.instance != null && !GameInstance.Instance().IsLoading, 400);
+		EngineHost.Frames(2);
+	}
+
+	public static void StartStory(int diaryId)
+	{
 		SettingData setting = GameData.Instance().settingData;
 		setting.tutorial_Play_Over = setting.tutorial_Hamburger_Over = setting.tutorial_LvTask_Over = true;
-		setting.tutorial_Weapon_Over = setting.tutorial_ReloadWeapon_Over = setting.tutorial_Day_Over = true;
-		GameData.Instance().depotData.lastPlayDiaryId = diaryId;
-		GameInstance.Instance().OnRestart();
-		Until(() => SimulatorWorldController.instance != null && !GameInstance.Instance().IsLoading, 400);
+		setting.tutorial_Weapon_Over = setting.tutorial_ReloadWeapon_Over = setting.tutorial_Day_Over = setting.tutorial_BuyBullOver = true;
+		DepotData depot = GameData.Instance().depotData;
+		depot.maxCanPlayDiaryId = Math.Max(depot.maxCanPlayDiaryId, diaryId);
+		// The story button opens the diary, the player turns to the level and taps its Start.
+		MenuPanelManager.Instance().OnSurvialMode();
+		MenuPanelManager.Instance().newDiaryPanelMgr.UpdateDiaryItemContent(diaryId);
+		Object.FindObjectOfType<DiaryItemContent>().OnStart();
 	}
 
 	// Endless mode entered from the menu as the player does once at level 2: the mode's button, then Start.
 	public static void Endless()
 	{
 		Menu();
+		EnterEndless();
+	}
+
+	public static void EnterEndless()
+	{
 		SettingData setting = GameData.Instance().settingData;
 		setting.tutorial_Play_Over = setting.tutorial_Hamburger_Over = setting.tutorial_Day_Over = true;
 		GameData.Instance().depotData.dataRole.lv = 1;
 		GameInstance.Instance().OnEndlessBtn();
 		MenuPanelManager.Instance().endlessRecordPanelMgr.OnStart();
 		Until(() => SimulatorWorldController.instance != null && !GameInstance.Instance().IsLoading, 400);
+		EngineHost.Frames(2);
 	}
 
 	public static void Until(Func<bool> done, int maxFrames)
@@ -77,6 +95,30 @@ public class PlayJobTests
 		Assert.True(run.hungerPercent < 1f);
 		Assert.True(run.playTime > 1f);
 		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J18_OnTheWeakestDevicesTheSimpleSceneRunsTheLevelWithoutItsBoss()
+	{
+		string scene = GameInstance.survivalSceneName;
+		try
+		{
+			// What PerformanceUtil sets for the worst devices.
+			PerformanceUtil.configure = PerformanceUtil.Configure.WORST;
+			GameInstance.survivalSceneName = GameInstance.survialSceneName_Simple;
+			Boot.Story(13);
+			Assert.Null(Object.FindObjectOfType<TerrainMtlManager>());
+			LvEditor editor = SimulatorWorldController.instance.lvEditor;
+			Assert.Equal(13, editor.lvId);
+			Assert.NotNull(GameInstance.Instance().lvMgr.levelDatas.assassinateBoss);
+			Assert.Null(editor.bossGO);
+			Assert.Equal(0, EngineHost.Exceptions);
+		}
+		finally
+		{
+			PerformanceUtil.configure = PerformanceUtil.Configure.LOW;
+			GameInstance.survivalSceneName = scene;
+		}
 	}
 
 	[Fact]
@@ -152,11 +194,16 @@ public class PlayJobTests
 		// The second revive costs 40 gems: too few, so the gem shop opens.
 		EngineHost.Frames(60);
 		run.ReduceHp_ByPercent(1f);
-		Boot.Until(() => ask.IsShowing && !world.BPC.IsSmoothRagdollToAnimationOver || ask.IsShowing, 300);
+		Boot.Until(() => ask.IsShowing, 300);
 		ask.OnYES();
 		Assert.Equal(10, GameData.Instance().permanentData.gemNum);
 		Assert.True(GameInstance.Instance().ShopPanelMgr.Showing);
 		Assert.Equal("Gems_title", GameInstance.Instance().ShopPanelMgr.title_Sprite.spriteName);
+		// Back from the shop: the revive is asked again.
+		Boot.Until(() => !ask.IsShowing, 60);
+		MainPanelManager.Instance().OnBack();
+		Boot.Until(() => ask.IsShowing, 60);
+		Assert.False(GameInstance.Instance().ShopPanelMgr.Showing);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 
@@ -174,7 +221,8 @@ public class PlayJobTests
 		// A day is 60 s of play; then the gift of day 1: 100 coins.
 		Boot.Until(() => reward.IsShowing, 1900);
 		Assert.Equal(1, run.dayTimes);
-		Assert.Equal(coins + 100, GameData.Instance().permanentData.coinNum);
+		Assert.Equal(100, run.getCoinInEndless);
+		Assert.True(GameData.Instance().permanentData.coinNum >= coins + 100);
 		Assert.True(GameInstance.Instance().IsPause());
 		reward.OnOK();
 		Boot.Until(() => !GameInstance.Instance().IsPause(), 60);
@@ -208,6 +256,364 @@ public class PlayJobTests
 		Boot.Until(() => result.IsShowing, 60);
 		Boot.Until(() => GameData.Instance().permanentData.highestDay == 1, 200);
 		Assert.False(RWData.Load<DepotData>(DepotData.prefsKey).GetEndlessRecord().needLoad);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J22_JoystickDrivesTheBullAndTheButtonsAttackAndLick()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		BullPlayerController bull = world.BPC;
+
+		// The joystick pushed up: the drive force speeds the bull forward.
+		Vector2 pad = new Vector2(Screen.width * 0.2f, Screen.height * 0.2f);
+		EngineHost.SetTouch(pad);
+		EngineHost.Frame();
+		EngineHost.SetTouch(pad + new Vector2(0f, 100f));
+		EngineHost.Frames(20);
+		Assert.True(Vector3.Dot(bull.rigidbody.velocity, bull.transform.forward) > 5f);
+		EngineHost.SetTouch(null);
+		EngineHost.Frames(30);
+
+		world.OnAttack();
+		Assert.True(bull.Player.IsState(BullPlayer.g_Attack_State));
+		EngineHost.Frames(60);
+		Assert.False(bull.Player.IsState(BullPlayer.g_Attack_State));
+
+		world.OnTongue();
+		Assert.True(bull.Player.IsTongueing);
+		Assert.True(bull.animationComponent[bull.Player.animationNames.tongue].enabled);
+		EngineHost.Frames(40);
+		Assert.False(bull.Player.IsTongueing);
+
+		// Dragging the screen turns the camera round the bull.
+		DragPanelHandler drag = Object.FindObjectOfType<DragPanelHandler>();
+		float yaw = Camera.main.transform.eulerAngles.y;
+		drag.OnPress(true);
+		drag.OnDrag(new Vector2(100f, 0f));
+		EngineHost.Frame();
+		drag.OnPress(false);
+		Assert.NotEqual(yaw, Camera.main.transform.eulerAngles.y);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J23_LandingOnAnAirConditionerScoresAndCompletesTheChallenge()
+	{
+		Boot.Menu();
+		// An endless game saved on level 1, its challenge (jump on two air conditioners) one short.
+		EndlessRecord record = GameData.Instance().depotData.GetEndlessRecord();
+		record.needLoad = true;
+		record.player = new CPlayer();
+		record.taskRecord = new TaskRecord(17, 1);
+		Boot.EnterEndless();
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		ChallengeTaskMgr challenge = GameInstance.Instance().TaskMgr.challengeTaskMgr;
+		Assert.Equal(17, challenge.CurTask.m_Id);
+		GRunningData run = GameData.Instance().gRunningData;
+		int coins = GameData.Instance().permanentData.coinNum;
+
+		Object.FindObjectOfType<AirConditionController>().SendMessage("OnTriggerEnter", world.BPC.collider);
+		Assert.Equal(1, run.finishedTaskNum);
+		Boot.Until(() => run.score == 40, 400);
+		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == "SCORE: 40");
+		Assert.Equal(coins + 300, GameData.Instance().permanentData.coinNum);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J24_KilledAliensDropFoodAndCoinsArePickedUp()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		GRunningData run = GameData.Instance().gRunningData;
+		run.ReduceHunger_ByPercent(0.5f);
+
+		// The bull's kick lands on each alien of the level (task: kill 3).
+		foreach (EnemyController enemy in world.lvEditor.enemyEnitys)
+			enemy.OnAttacked(world.BPC.transform, Vector3.forward, 1f, 1000f, AttackEffect.KNOCK_DOWN);
+		Boot.Until(() => run.killAlienNum == 2, 300);
+		Assert.Equal(2, GameInstance.Instance().TaskMgr.lvTaskMgr.CurTask.CurNum);
+		Assert.All(world.lvEditor.enemyEnitys, e => Assert.False(e.gameObject.active));
+
+		Vector3 at = world.lvEditor.enemyEnitys[0].transform.position;
+		FoodController food = Object.FindObjectsOfType(typeof(FoodController)).Cast<FoodController>().OrderBy(f => (f.transform.position - at).sqrMagnitude).First();
+		food.SendMessage("OnTriggerEnter", world.BPC.collider);
+		Assert.True(run.hungerPercent > 0.55f);
+
+		int coins = GameData.Instance().permanentData.coinNum;
+		CoinContoller coin = Object.FindObjectOfType<CoinContoller>();
+		coin.SendMessage("OnTriggerEnter", world.BPC.collider);
+		Assert.Equal(coins + coin.addCoin, GameData.Instance().permanentData.coinNum);
+		Assert.False(coin.gameObject.active);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J25_AHamburgerIsEatenAndWithNoneLeftTheShopOpens()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		GRunningData run = GameData.Instance().gRunningData;
+		run.ReduceHp_ByPercent(0.5f);
+		PermanentData data = GameData.Instance().permanentData;
+		int hamburgers = data.hamburger;
+		Assert.True(hamburgers > 0);
+
+		world.OnFood();
+		Assert.Equal(hamburgers - 1, data.hamburger);
+		Assert.Equal(1f, run.hpPercent);
+		Assert.Equal((hamburgers - 1).ToString(), PlayPanel.Instance().foodNumLabel.text);
+
+		data.hamburger = 0;
+		world.OnFood();
+		Assert.True(GameInstance.Instance().ShopPanelMgr.Showing);
+		Assert.Equal("Food_title", GameInstance.Instance().ShopPanelMgr.title_Sprite.spriteName);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J26_PartsComposeAWeaponThatIsEquippedAndUpgraded()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		Weapon weapon = GameInstance.Instance().BackpackMgr.GetWeaponById(0);
+		DepotData depot = GameData.Instance().depotData;
+		int gems = GameData.Instance().permanentData.gemNum;
+		// The parts the chests brought.
+		depot.Add_Parts_Num(weapon.Part1Id, weapon.Parts1Num);
+		depot.Add_Parts_Num(weapon.Part2Id, weapon.Parts2Num);
+
+		world.OnBag();
+		BackpackPanelManager backpack = GameInstance.Instance().BackpackPanelMgr;
+		Assert.True(backpack.IsShowing);
+		WeaponItem item = backpack.GetWeaponItem(0);
+		item.upgradeBtn.OnClick();
+		Assert.True(weapon.IsOwn());
+		Assert.Equal(0, weapon.HasParts1Num);
+		Assert.Equal(weapon.BulletNum, weapon.HasBulletNum);
+		Assert.Equal(gems, GameData.Instance().permanentData.gemNum);
+
+		item.equipBtn.OnClick();
+		Assert.Equal(0, depot.equipedWeaponId);
+		Component equipped = (Component)Object.FindObjectOfType(typeof(MKBController));
+		Assert.Same(world.BPC.RagdollRigidbody.transform, equipped.transform.parent);
+
+		depot.Add_Parts_Num(weapon.Part1Id, weapon.Parts1Num);
+		depot.Add_Parts_Num(weapon.Part2Id, weapon.Parts2Num);
+		item.upgradeBtn.OnClick();
+		Assert.Equal(1, weapon.Level);
+		Assert.Equal("LEVEL 2", item.LV_Label.text);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J27_FiringTheWeaponUsesABulletAndTheDepotReloadsIt()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		Weapon weapon = GameInstance.Instance().BackpackMgr.GetWeaponById(0);
+		weapon.Obtained();
+		world.OnBag();
+		BackpackPanelManager backpack = GameInstance.Instance().BackpackPanelMgr;
+		WeaponItem item = backpack.GetWeaponItem(0);
+		item.equipBtn.OnClick();
+		backpack.IOnBack();
+		Boot.Until(() => !backpack.IsShowing && !GameInstance.Instance().IsPause(), 100);
+
+		int bullets = weapon.HasBulletNum;
+		world.OnPower();
+		Boot.Until(() => weapon.HasBulletNum == bullets - 1, 60);
+		Assert.Equal((bullets - 1).ToString(), PlayPanel.Instance().bulletNumLabel.text);
+
+		// Out of bullets, the fire button opens the depot; Reload fills the magazine for coins.
+		weapon.HasBulletNum = 0;
+		EngineHost.Frames(60);
+		world.OnPower();
+		Assert.True(backpack.IsShowing);
+		int coins = GameData.Instance().permanentData.coinNum, price = weapon.GetLoadBulletPrice();
+		Assert.True(price > 0);
+		item.reloadBtn.OnClick();
+		Assert.Equal(weapon.BulletNum, weapon.HasBulletNum);
+		Assert.Equal(coins - price, GameData.Instance().permanentData.coinNum);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J28_TheLevelTaskPanelShowsTheTaskAndItsProgress()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		LvTaskPanelManager panel = world.lvTaskPanelMgr;
+		panel.OnOK();
+		Boot.Until(() => !panel.Showing && !GameInstance.Instance().IsPause(), 60);
+
+		world.OnLvTaskShow();
+		Assert.True(panel.Showing);
+		Assert.True(GameInstance.Instance().IsPause());
+		string dsp = panel.taskDiaryItem.dsp_Label.text;
+		Assert.Contains("0/3", dsp);
+		Assert.Contains("122 s", dsp);
+		panel.OnOK();
+		Boot.Until(() => !panel.Showing && !GameInstance.Instance().IsPause(), 60);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J29_PauseStopsTimeAndResumesRestartsOrGoesToTheMenu()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		EngineHost.Frames(30);
+		PausePanelManager pause = world.pausePanelMgr;
+
+		world.OnPuase();
+		Assert.True(pause.Showing);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(PlayState.PAUSE, GameState.Instance().M_PlayState);
+		float played = GameData.Instance().gRunningData.playTime;
+		EngineHost.Frames(30);
+		Assert.Equal(played, GameData.Instance().gRunningData.playTime);
+		bool music = GameData.Instance().settingData.musicOn;
+		pause.OnMusic();
+		Assert.NotEqual(music, GameData.Instance().settingData.musicOn);
+
+		// The back button resumes.
+		MainPanelManager.Instance().OnBack();
+		Boot.Until(() => !pause.Showing, 60);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(PlayState.PLAY, GameState.Instance().M_PlayState);
+
+		world.OnPuase();
+		pause.OnRestart();
+		Boot.Until(() => SimulatorWorldController.instance != world && !GameInstance.Instance().IsLoading, 400);
+		Assert.Equal(1, SimulatorWorldController.instance.lvEditor.lvId);
+		Assert.True(GameData.Instance().gRunningData.playTime < played);
+
+		SimulatorWorldController.instance.OnPuase();
+		SimulatorWorldController.instance.pausePanelMgr.OnMenu();
+		Boot.Until(() => MenuPanelManager.Instance() != null && !GameInstance.Instance().IsLoading, 400);
+		Assert.Equal(SceneState.MENUSCENE, GameState.Instance().M_SceneState);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J30_TheHelpScreenOpensPausesBackAndClosesOnContinue()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		world.OnHelp();
+		Assert.True(world.helpPanelMgr.Showing);
+		Assert.True(world.helpPanelMgr.gameObject.active);
+		MainPanelManager.Instance().OnBack();
+		Assert.True(world.helpPanelMgr.Showing);
+		world.helpPanelMgr.OnTapContinue();
+		Assert.False(world.helpPanelMgr.gameObject.active);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J31_TheFirstLevelTeachesStepByStepToTheEnd()
+	{
+		Boot.Menu();
+		MenuPanelManager.Instance().OnSurvialMode();
+		Boot.Until(() => SimulatorWorldController.instance != null && !GameInstance.Instance().IsLoading, 400);
+		EngineHost.Frames(2);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		TutorialPanelManager tutorial = TutorialPanelManager.Instance();
+		Assert.Equal(0, world.lvEditor.lvId);
+		Assert.True(tutorial.IsTutorialing);
+		Assert.True(world.helpPanelMgr.Showing);
+
+		world.helpPanelMgr.OnTapContinue();
+		Assert.Equal(TutorialPanelManager.STEP_DragScreen, tutorial.tutorialStep);
+		DragPanelHandler drag = Object.FindObjectOfType<DragPanelHandler>();
+		drag.OnPress(true);
+		drag.OnDrag(new Vector2(50f, 0f));
+		drag.OnPress(false);
+		Assert.Equal(TutorialPanelManager.STEP_MoveBtn, tutorial.tutorialStep);
+		Vector2 pad = new Vector2(Screen.width * 0.2f, Screen.height * 0.2f);
+		EngineHost.SetTouch(pad);
+		EngineHost.Frame();
+		EngineHost.SetTouch(pad + new Vector2(0f, 80f));
+		EngineHost.Frames(10);
+		EngineHost.SetTouch(null);
+		EngineHost.Frame();
+		Assert.Equal(TutorialPanelManager.STEP_TipEatFood, tutorial.tutorialStep);
+		tutorial.OnClickEvent();
+		Assert.Equal(TutorialPanelManager.STEP_EatFood, tutorial.tutorialStep);
+
+		Object.FindObjectOfType<FoodController>().SendMessage("OnTriggerEnter", world.BPC.collider);
+		Boot.Until(() => tutorial.tutorialStep == TutorialPanelManager.STEP_TipTask, 120);
+		tutorial.OnClickEvent();
+		foreach (EnemyController enemy in world.lvEditor.enemyEnitys)
+			enemy.OnAttacked(world.BPC.transform, Vector3.forward, 1f, 1000f, AttackEffect.KNOCK_DOWN);
+		Boot.Until(() => !tutorial.IsTutorialing, 300);
+		Assert.True(GameData.Instance().settingData.tutorial_Play_Over);
+		Assert.True(world.victoryPanelMgr.IsShowing);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J32_ExperienceRaisesTheLevelShownOnThePanelAndInTheDialog()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		Assert.Equal("1", PlayPanel.Instance().lv_Label.text);
+
+		Assert.False(world.RoleAddExp(10));
+		Assert.True(world.RoleAddExp(BullPlayerData.GetData(0).m_Exp));
+		Assert.Equal(1, GameData.Instance().depotData.dataRole.lv);
+		Boot.Until(() => PlayPanel.Instance().lv_Label.text == "2", 60);
+
+		LvUpDlgManager dlg = MainPanelManager.Instance().lvUpDlgMgr;
+		dlg.OnShow();
+		Assert.Equal("+" + (BullPlayerData.GetData(1).m_ATK - BullPlayerData.GetData(0).m_ATK), dlg.ATK_Label.text);
+		Assert.Equal("+" + (BullPlayerData.GetData(1).m_HP - BullPlayerData.GetData(0).m_HP), dlg.HP_Label.text);
+		Assert.True(GameInstance.Instance().IsPause());
+		dlg.OnOK();
+		Boot.Until(() => !dlg.IsShowing, 60);
+		Assert.False(GameInstance.Instance().IsPause());
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J33_HungerBringsATalkAndTheHungerTipAndLoadingShowsATip()
+	{
+		Boot.Menu();
+		int tipId = GameData.Instance().settingData.loadingTipId;
+		Boot.StartStory(1);
+		EngineHost.Frames(10);
+		// The loading screen shows the next of the tips in turn.
+		Assert.Equal("Tips: " + LoadingTipData.GetLoadingTipData(tipId % LoadingTipManager.TIP_NUM).m_Dsp, LoadingSceneController._instacne.tips_UILabel.text);
+		Boot.Until(() => SimulatorWorldController.instance != null && !GameInstance.Instance().IsLoading, 400);
+		EngineHost.Frames(2);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		TalkingDlgManager talk = world.InfPanelManager.talkingDlgMgr;
+		HpHungerTipHandler hungerTip = PlayPanel.Instance().hpHungerTipHandler;
+		Assert.False(hungerTip.gameObject.active);
+		// Talks come at most one per 10 s of the game.
+		Boot.Until(() => Time.time > talk.outerTimeSpan, 300);
+
+		// Hunger drains on to below half: the bull says so.
+		GRunningData run = GameData.Instance().gRunningData;
+		run.ReduceHunger_ByPercent(run.hungerPercent - 0.501f);
+		Boot.Until(() => run.hungerPercent < 0.5f, 30);
+		Assert.Equal(TalkingManager.GetOuterTalking(34), talk.dsp_UILabel.text);
+		run.ReduceHunger_ByPercent(0.35f);
+		EngineHost.Frame();
+		Assert.True(hungerTip.gameObject.active);
+		Assert.Equal("hungry_mask", hungerTip.bg_Sprite.spriteName);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 }

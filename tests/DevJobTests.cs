@@ -1,0 +1,101 @@
+// The developer jobs: the level editor saving a level and loading it back (J35), and the debug, test and demo
+// scripts running in the StartMenu scene and from the menu (J36).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class DevJobTests
+{
+	[Fact]
+	public void J35_TheLevelEditorSavesALevelThatLoadsBackWithItsEdits()
+	{
+		// The editor's project: the level files live in Assets/MAssets/Resources, which is what Resources reads.
+		string project = Path.Combine(Path.GetTempPath(), "lvedit-" + Guid.NewGuid().ToString("N"));
+		string resources = Path.Combine(project, "MAssets", "Resources");
+		string dataPath = EngineHost.DataPath;
+		try
+		{
+			Directory.CreateDirectory(Path.Combine(resources, "Lv"));
+			foreach (string file in Directory.GetFiles(Path.Combine(dataPath, "Resources"), "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(resources, Path.GetRelativePath(Path.Combine(dataPath, "Resources"), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(file, to);
+			}
+			Directory.CreateSymbolicLink(Path.Combine(project, "Resources"), resources);
+			Directory.CreateSymbolicLink(Path.Combine(project, "Scenes"), Path.Combine(dataPath, "Scenes"));
+			EngineHost.DataPath = project;
+
+			Boot.Story(13);
+			LvEditor editor = SimulatorWorldController.instance.lvEditor;
+			string level = Path.Combine(resources, "Lv", "13.txt");
+			LevelDatas before = LitJson.JsonMapper.ToObject<LevelDatas>(File.ReadAllText(level));
+			// The designer moves the bull's start and saves.
+			GameObject.Find(GameData.BullPlayerName).transform.localPosition = new Vector3(3f, 0f, 4f);
+			editor.Save();
+			LevelDatas saved = LitJson.JsonMapper.ToObject<LevelDatas>(File.ReadAllText(level));
+			Assert.Equal(before.enemys.Select(e => e.id).OrderBy(id => id), saved.enemys.Select(e => e.id).OrderBy(id => id));
+			Assert.Equal(before.enemyRegionIds, saved.enemyRegionIds);
+			Assert.Equal(before.foodManagerId, saved.foodManagerId);
+			Assert.Equal(before.lvObjects.Select(o => o.id + " " + o.Position()).OrderBy(o => o), saved.lvObjects.Select(o => o.id + " " + o.Position()).OrderBy(o => o));
+			Assert.Equal(before.assassinateBoss.id, saved.assassinateBoss.id);
+			Assert.Equal(new Vector3(3f, 0f, 4f), saved.bullPlayer.Position());
+
+			// A later session plays the saved level, and the editor's Load builds it again.
+			Boot.Story(13);
+			Assert.Equal(new Vector3(3f, 0f, 4f), SimulatorWorldController.instance.BPC.transform.localPosition);
+			editor = SimulatorWorldController.instance.lvEditor;
+			editor.Load();
+			Assert.Equal(13, editor.lvId);
+			Assert.Equal(saved.enemys.Count, editor.enemyEnitys.Count);
+			Assert.NotNull(editor.bossGO);
+			Assert.Equal(new Vector3(3f, 0f, 4f), SimulatorWorldController.instance.BPC.transform.localPosition);
+			Assert.Equal(0, EngineHost.Exceptions);
+		}
+		finally
+		{
+			EngineHost.DataPath = dataPath;
+			Directory.Delete(project, true);
+		}
+	}
+
+	[Fact]
+	public void J36_TheDemoSceneRunsItsTestScriptsAndTheMenuTestButtonSpeedsDaysUp()
+	{
+		Boot.Menu();
+		List<string> log = new List<string>();
+		Action<string> print = EngineHost.Log;
+		EngineHost.Log = log.Add;
+		try
+		{
+			MenuPanelManager.Instance().OnTest();
+			Assert.Equal(5f, GameData.OneDayTime);
+			Assert.Equal(1000, GameData.Instance().permanentData.gemNum);
+			MenuPanelManager.Instance().OnTest();
+			Assert.Equal(60f, GameData.OneDayTime);
+
+			EngineHost.LoadScene("StartMenu");
+			EngineHost.Frames(40);
+			Assert.Equal(new Vector3(0f, 0f, 2f), GameObject.Find("D").rigidbody.velocity);
+			Assert.True(GameObject.Find("C").rigidbody.velocity.z > GameObject.Find("A").rigidbody.velocity.z);
+			Assert.Equal(new Vector3(0f, 2f, 0f), Object.FindObjectOfType<Test>().transform.position);
+			Transform cubes = GameObject.Find("TestPhysicsLayer/Cubes").transform;
+			Assert.Equal(32, cubes.childCount);
+			Assert.All(cubes.Cast<Transform>(), c => Assert.True(c.gameObject.layer >= 16));
+			Assert.StartsWith(" is t2 update1", log.First(l => l.Contains("t2")));
+			Assert.Contains(log, l => l.StartsWith(" name=DebugTransform : P="));
+			Assert.Contains(log, l => l.StartsWith("name=Widget color alpha=1"));
+			Assert.Contains("FPS DayTime=60", Object.FindObjectOfType<ShowFPS>().label.text);
+			Assert.Equal(0, EngineHost.Exceptions);
+		}
+		finally
+		{
+			EngineHost.Log = print;
+			GameData.PLAYENDLESSLV = 2;
+		}
+	}
+}

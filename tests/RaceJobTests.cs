@@ -1,0 +1,69 @@
+// The race (J34): RaceScene reached from the menu, the Bull against the Cow and Goats, the prop boxes and their
+// buttons, the settings panel, the ranking strip and the result panel.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class RaceJobTests
+{
+	[Fact]
+	public void J34_ARaceIsSetUpRunAndRankedWithPropsSettingsAndResult()
+	{
+		Boot.Menu();
+		GameInstance.Instance().OnRace();
+		Boot.Until(() => Object.FindObjectOfType<WorldController>() != null, 5);
+		EngineHost.Frames(2);
+		WorldController world = Object.FindObjectOfType<WorldController>();
+		PlayUIManager ui = world.playUIManager;
+		Animal bull = world.GetViewAnimal();
+		Assert.Equal("Bull", bull.gameobject.name);
+		// The AI racers found the track's guide lines; the Bull races three others.
+		Assert.Equal(8, Navigation.lineCount);
+		Assert.Equal(3, world.GetThreatTargets(0, bull, float.MaxValue, 360f).Count);
+
+		// Settings: the sound switch, then closed again.
+		ui.OnShowSettingPanel();
+		SettingPanelManager settings = world.GetSettingPanelManager();
+		Assert.True(settings.gameObject.active);
+		Assert.True(GameInstance.Instance().IsPause());
+		UIToggle sound = settings.GetComponentsInChildren<UIToggle>().First(t => t.name == "Sound");
+		sound.value = false;
+		settings.OnSound();
+		Assert.False(GameData.Instance().settingData.soundOn);
+		settings.OnClose();
+		Assert.False(settings.gameObject.active);
+
+		// Ready (restart), go.
+		ui.OnRestart();
+		ui.OnStart();
+		EngineHost.Frames(30);
+		Assert.Equal(WorldController.GameState.PLAYING, world.gameState);
+		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == bull.GetRank() + " / 4");
+
+		// The Bull runs through a prop box: the box breaks and the prop's button shows; using it hides it.
+		GameObject box = GameObject.Find("World/Props/Group/prop");
+		bull.gameobject.SendMessage("OnTriggerEnter", box.collider);
+		Assert.False(box.active);
+		GameObject[] propButtons = { ui.missileBtn, ui.speedUpBtn, ui.unbeatableBtn, ui.UFOBtn, ui.rakeBtn };
+		System.Action[] onClick = { ui.OnMissile, ui.OnSpeedUp, ui.OnUnbeatable, ui.OnUFO, ui.OnRake };
+		int prop = System.Array.FindIndex(propButtons, b => b.active);
+		Assert.Equal(1, propButtons.Count(b => b.active));
+		onClick[prop]();
+		EngineHost.Frames(2);
+		Assert.False(propButtons[prop].active);
+
+		ui.OnSwitchView();
+		Assert.Equal("Cow", world.GetViewAnimal().gameobject.name);
+
+		// The result: the four places listed, the race frozen until closed, which makes a new race ready.
+		world.ShowResult();
+		VictoryPanelManager result = Object.FindObjectOfType<VictoryPanelManager>();
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(4, result.rankInfs.Count(r => r.GetComponent<UILabel>().text.Contains(" : ")));
+		result.OnClose();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(WorldController.GameState.PERPARE, world.gameState);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+}
