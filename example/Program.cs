@@ -80,7 +80,8 @@ static class Program
 	{
 		Type type = TypeByName(typeName);
 		if (type == null) { Console.WriteLine("host: no type " + typeName); return; }
-		UnityEngine.Object target = UnityEngine.Object.FindObjectOfType(type);
+		MethodInfo instance = type.GetMethod("Instance", BindingFlags.Static | BindingFlags.Public, Type.EmptyTypes);
+		object target = typeof(UnityEngine.Object).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectOfType(type) : instance == null ? null : instance.Invoke(null, null);
 		if (target == null) { Console.WriteLine("host: no active " + typeName); return; }
 		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
