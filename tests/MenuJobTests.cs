@@ -98,17 +98,24 @@ public class MenuJobTests : IDisposable
 		Assert.NotNull(DiaryData.GetDiaryData(DiaryManager.DIARY_NUM - 1));
 	}
 
+	static void BackKey()
+	{
+		EngineHost.SetKey(KeyCode.Escape, true);
+		EngineHost.Frame();
+		EngineHost.SetKey(KeyCode.Escape, false);
+	}
+
 	[Fact]
 	public void J2_BackClosesTheTopPanelThenOpensTheExitDialog()
 	{
 		Start();
 		Top.OnShop();
 		Assert.True(GameInstance.Instance().ShopPanelMgr.Showing);
-		Top.OnBack();
+		BackKey();
 		EngineHost.Frames(2);
 		Assert.False(GameInstance.Instance().ShopPanelMgr.Showing);
 		Assert.Equal(1f, Time.timeScale);
-		Top.OnBack();
+		BackKey();
 		Assert.True(Menu.exitPanelMgr.Showing);
 	}
 
