@@ -23,24 +23,10 @@ public class MenuJobTests : IDisposable
 	MenuPanelManager Menu { get { return MenuPanelManager.Instance(); } }
 	MainPanelManager Top { get { return MainPanelManager.Instance(); } }
 
-	// A new run of the game on this test's PlayerPrefs file: the engine emptied, the game's singletons dropped
-	// (a new process would not have them), then LoadingScene.
-	void Launch()
-	{
-		EngineHost.Reset();
-		foreach (Type t in typeof(GameInstance).Assembly.GetTypes())
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (f.FieldType == t && t.IsClass && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-		GameInstance.NextScene = null;
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
-		EngineHost.LoadScene("LoadingScene");
-	}
+	// A new run of the game on this test's PlayerPrefs file.
+	void Launch() { Boot.Launch(prefs); }
 
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 400 && !done(); i++) EngineHost.Frame();
-		Assert.True(done(), "not reached in 400 frames");
-	}
+	static void Until(Func<bool> done) { Boot.Until(done, 400); }
 
 	static void UntilMenu()
 	{

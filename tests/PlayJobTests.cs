@@ -12,17 +12,27 @@ using Xunit;
 // would not have them), a new PlayerPrefs file, then LoadingScene up to the menu.
 static class Boot
 {
-	public static void Menu()
+	// A new run of the game on that PlayerPrefs file (a fresh one when null): the engine emptied, the game's
+	// singletons dropped (a new process would not have them), then LoadingScene.
+	public static void Launch(string prefs)
 	{
 		EngineHost.Reset();
 		foreach (Type t in typeof(GameInstance).Assembly.GetTypes())
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (f.FieldType == t && t.IsClass && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
 		GameInstance.NextScene = null;
-		string prefs = Path.GetTempFileName();
-		File.Delete(prefs);
+		if (prefs == null)
+		{
+			prefs = Path.GetTempFileName();
+			File.Delete(prefs);
+		}
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
 		EngineHost.LoadScene("LoadingScene");
+	}
+
+	public static void Menu()
+	{
+		Launch(null);
 		// Up once the loading screen has handed over to the menu (GameInstance.OnFinishLoading).
 		Until(() => MenuPanelManager.Instance() != null && !LoadingSceneController._instacne.gameObject.active, 400);
 	}
