@@ -387,6 +387,24 @@ public class PlayJobTests
 	}
 
 	[Fact]
+	public void J26_MissingPartsAreBoughtWithGemsWhenComposingAndUpgrading()
+	{
+		Boot.Menu();
+		Weapon weapon = GameInstance.Instance().BackpackMgr.GetWeaponById(0);
+		PermanentData saved = GameData.Instance().permanentData;
+		saved.gemNum = 10000;
+		int compose = (int)weapon.GetGem_BuyLeftParts();
+		Assert.True(compose > 0);
+		weapon.Buy();
+		Assert.True(weapon.IsOwn());
+		Assert.Equal(10000 - compose, saved.gemNum);
+		int upgrade = (int)weapon.GetGem_BuyLeftParts();
+		weapon.Upgrade();
+		Assert.Equal(1, weapon.Level);
+		Assert.Equal(10000 - compose - upgrade, saved.gemNum);
+	}
+
+	[Fact]
 	public void J26_PartsComposeAWeaponThatIsEquippedAndUpgraded()
 	{
 		Boot.Story(1);
