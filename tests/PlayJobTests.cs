@@ -513,8 +513,10 @@ public class PlayJobTests
 		pause.OnMusic();
 		Assert.NotEqual(music, GameData.Instance().settingData.musicOn);
 
-		// The back button resumes.
-		MainPanelManager.Instance().OnBack();
+		// The back key resumes.
+		EngineHost.SetKey(KeyCode.Escape, true);
+		EngineHost.Frame();
+		EngineHost.SetKey(KeyCode.Escape, false);
 		Boot.Until(() => !pause.Showing, 60);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(PlayState.PLAY, GameState.Instance().M_PlayState);
