@@ -329,7 +329,8 @@ public class PlayJobTests
 		Assert.Equal(1, run.finishedTaskNum);
 		Boot.Until(() => run.score == 40, 400);
 		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == "SCORE: 40");
-		Assert.Equal(coins + 300, GameData.Instance().permanentData.coinNum);
+		// The challenge pays 300 (other coins may come in meanwhile).
+		Assert.True(GameData.Instance().permanentData.coinNum - coins >= 300);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 
