@@ -127,7 +127,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		// "tag = T", "active = false", "enabled = false" (the object's first Behaviour); else the serialized field of
+		// "tag = T", "active = false", "position = x y z" (the local position), a property of the object's collider
+		// ("size = x y z", "center = x y z", "radius = r", "height = h", "isTrigger = true"), "enabled = false" (the
+		// object's first Behaviour); else the serialized field of
 		// that name: "./A/B" or "." the object of the same hierarchy by path from its root (or the root), a number,
 		// flag or enum name for such a field, else Resources.Load(value); a component type takes the object's component
 		// of that type; an array or List gets the value appended.
@@ -135,6 +137,14 @@ namespace UnityEngine
 		{
 			if (field == "tag") { g.tag = value; return; }
 			if (field == "active") { g.selfActive = value != "false"; return; }
+			if (field == "position") { g.transform.localPosition = Vector(value); return; }
+			Collider shape = g.GetComponent<Collider>();
+			PropertyInfo p = shape == null || field == "enabled" ? null : shape.GetType().GetProperty(field);
+			if (p != null && p.CanWrite)
+			{
+				p.SetValue(shape, p.PropertyType == typeof(Vector3) ? Vector(value) : Convert.ChangeType(value, p.PropertyType, CultureInfo.InvariantCulture));
+				return;
+			}
 			FieldInfo f;
 			Component c = Holder(g, field, out f);
 			if (c == null && field == "enabled" && g.GetComponent<Behaviour>() != null) { g.GetComponent<Behaviour>().enabled = value != "false"; return; }
@@ -201,6 +211,13 @@ namespace UnityEngine
 							return;
 						}
 			Debug.LogError("No method " + method + "() for " + g.name + "." + list);
+		}
+
+		// "x y z"
+		static Vector3 Vector(string value)
+		{
+			float[] v = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+			return new Vector3(v[0], v[1], v[2]);
 		}
 
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
