@@ -1416,7 +1416,7 @@ public class Animal : BaseGameEntity
 				SludgeSlowdownFactor = 0f;
 				break;
 			case SlowdownType.SKILL:
-				SKILLSlowdownFactor = 0f;
+				SKILLSlowdownFactor = 0.5f;
 				break;
         }
     }

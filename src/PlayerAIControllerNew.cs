@@ -51,7 +51,6 @@ public class PlayerAIControllerNew : PlayerController {
         // The index may exceed the line count at this point. It is wrapped modulo lineCount before
         // use, so start 4 with 5 lines gives 5, then 0.
         navigationInfo.curLineIndex = Navigation.startLineIndex + 1;
-		GetLines();
 		InitComponent();
         descison = new Decision();		
 	}
@@ -65,7 +64,7 @@ public class PlayerAIControllerNew : PlayerController {
         base._ResetAll();
     }
 
-	void GetLines()
+	public void GetLines()
 	{
         // The line array is static and shared, so it is built only by the first racer that finds
         // it empty.

@@ -45,6 +45,8 @@ public class WorldController : MonoBehaviour {
 		viewTransfroms = new List<Transform>();
 		animals = new List<Animal>();
 		baseWorld = new BaseWorld();
+		// The racers' running data is sized from the guide lines, so they are read first.
+		GameObject.Find("Cow").GetComponent<PlayerAIControllerNew>().GetLines();
 		RegisterPlayers();
 		viewAnimal = (Animal)baseWorld.GetEnity(viewTrasformId);
 		InitUI();

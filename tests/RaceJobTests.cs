@@ -34,11 +34,14 @@ public class RaceJobTests
 		settings.OnClose();
 		Assert.False(settings.gameObject.active);
 
-		// Ready (restart), go.
-		ui.OnRestart();
+		// The racers stand on the start line of a closed track: just past the first guide line.
+		Assert.Equal(0, Navigation.GetInLineRegionNo(bull.center));
+
+		// Go at once, without Ready.
 		ui.OnStart();
 		EngineHost.Frames(30);
 		Assert.Equal(WorldController.GameState.PLAYING, world.gameState);
+		Assert.Equal(0, EngineHost.Exceptions);
 		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == bull.GetRank() + " / 4");
 
 		// The Bull runs through a prop box: the box breaks and the prop's button shows; using it hides it.
@@ -52,6 +55,25 @@ public class RaceJobTests
 		onClick[prop]();
 		EngineHost.Frames(2);
 		Assert.False(propButtons[prop].active);
+
+		// The Rake button's tap reaches PlayUIManager.OnRake: a rake is dropped behind the Bull.
+		int rakes = world.rakeObjects.Count;
+		ui.rakeBtn.SetActive(true);
+		ui.rakeBtn.SendMessage("OnClick");
+		Assert.Equal(rakes + 1, world.rakeObjects.Count);
+		Assert.False(ui.rakeBtn.active);
+
+		// The slowdown skill on a Cow ahead of the Bull halves its speed for the skill's 3 s.
+		Animal cow = world.GetThreatTargets(0, bull, float.MaxValue, 360f).First(a => a.gameobject.name == "Cow");
+		cow.gameobject.transform.position = bull.gameobject.transform.position + bull.gameobject.transform.forward * 10f;
+		bull.GetSkillManager().SetSkillType(SkillManager.SkillType.SLOWDOWN);
+		EngineHost.Frames(2);
+		float speed = cow.gameobject.GetComponent<Motor>().walkingSpeed;
+		ui.OnSlowDown();
+		EngineHost.Frames(2);
+		Assert.InRange(cow.gameobject.GetComponent<Motor>().walkingSpeed, speed * 0.45f, speed * 0.55f);
+		EngineHost.Frames(4 * 30);
+		Assert.InRange(cow.gameobject.GetComponent<Motor>().walkingSpeed, speed * 0.9f, speed * 1.1f);
 
 		ui.OnSwitchView();
 		Assert.Equal("Cow", world.GetViewAnimal().gameobject.name);
