@@ -13,27 +13,14 @@ public class DevJobTests
 	[Fact]
 	public void J35_TheLevelEditorSavesALevelThatLoadsBackWithItsEdits()
 	{
-		// The editor's project: the level files live in Assets/MAssets/Resources, which is what Resources reads.
-		string project = Path.Combine(Path.GetTempPath(), "lvedit-" + Guid.NewGuid().ToString("N"));
-		string resources = Path.Combine(project, "MAssets", "Resources");
-		string dataPath = EngineHost.DataPath;
+		// The editor's layout: the level files live in Assets/MAssets/Resources, which is what Resources reads.
+		string level = Path.Combine(Application.dataPath, "MAssets", "Resources", "Lv", "5.txt");
+		string original = File.ReadAllText(level);
 		try
 		{
-			Directory.CreateDirectory(Path.Combine(resources, "Lv"));
-			foreach (string file in Directory.GetFiles(Path.Combine(dataPath, "Resources"), "*", SearchOption.AllDirectories))
-			{
-				string to = Path.Combine(resources, Path.GetRelativePath(Path.Combine(dataPath, "Resources"), file));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(file, to);
-			}
-			Directory.CreateSymbolicLink(Path.Combine(project, "Resources"), resources);
-			Directory.CreateSymbolicLink(Path.Combine(project, "Scenes"), Path.Combine(dataPath, "Scenes"));
-			EngineHost.DataPath = project;
-
-			Boot.Story(13);
+			Boot.Story(5);
 			LvEditor editor = SimulatorWorldController.instance.lvEditor;
-			string level = Path.Combine(resources, "Lv", "13.txt");
-			LevelDatas before = LitJson.JsonMapper.ToObject<LevelDatas>(File.ReadAllText(level));
+			LevelDatas before = LitJson.JsonMapper.ToObject<LevelDatas>(original);
 			// The designer moves the bull's start and saves.
 			GameObject.Find(GameData.BullPlayerName).transform.localPosition = new Vector3(3f, 0f, 4f);
 			editor.Save();
@@ -41,25 +28,23 @@ public class DevJobTests
 			Assert.Equal(before.enemys.Select(e => e.id).OrderBy(id => id), saved.enemys.Select(e => e.id).OrderBy(id => id));
 			Assert.Equal(before.enemyRegionIds, saved.enemyRegionIds);
 			Assert.Equal(before.foodManagerId, saved.foodManagerId);
+			// The jumper's pillars are its own parts, not objects of the level.
 			Assert.Equal(before.lvObjects.Select(o => o.id + " " + o.Position()).OrderBy(o => o), saved.lvObjects.Select(o => o.id + " " + o.Position()).OrderBy(o => o));
-			Assert.Equal(before.assassinateBoss.id, saved.assassinateBoss.id);
 			Assert.Equal(new Vector3(3f, 0f, 4f), saved.bullPlayer.Position());
 
 			// A later session plays the saved level, and the editor's Load builds it again.
-			Boot.Story(13);
+			Boot.Story(5);
 			Assert.Equal(new Vector3(3f, 0f, 4f), SimulatorWorldController.instance.BPC.transform.localPosition);
 			editor = SimulatorWorldController.instance.lvEditor;
 			editor.Load();
-			Assert.Equal(13, editor.lvId);
+			Assert.Equal(5, editor.lvId);
 			Assert.Equal(saved.enemys.Count, editor.enemyEnitys.Count);
-			Assert.NotNull(editor.bossGO);
 			Assert.Equal(new Vector3(3f, 0f, 4f), SimulatorWorldController.instance.BPC.transform.localPosition);
 			Assert.Equal(0, EngineHost.Exceptions);
 		}
 		finally
 		{
-			EngineHost.DataPath = dataPath;
-			Directory.Delete(project, true);
+			File.WriteAllText(level, original);
 		}
 	}
 

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Resources (the engine is not rebuilt): Resources/<path>.txt loads as a TextAsset,
-// Resources/<path>.prefab as a prefab (a GameObject template, not live, that Instantiate copies); an AudioClip,
+// Stand-in for UnityEngine.Resources (the engine is not rebuilt): the project's Resources folder sits where the
+// game's editor has it, Application.dataPath + "/MAssets/Resources"; <path>.txt there loads as a TextAsset,
+// <path>.prefab as a prefab (a GameObject template, not live, that Instantiate copies); an AudioClip,
 // Texture, Material or Shader is a blank placeholder named after the path (the art is missing); else null.
 using System;
 using System.Collections.Generic;
@@ -14,7 +15,7 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			string file = Path.Combine(EngineHost.DataPath, "Resources", path);
+			string file = Path.Combine(Application.dataPath, "MAssets", "Resources", path);
 			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && File.Exists(file + ".txt"))
 				return Cached(path + ".txt", path, () => { TextAsset t = new TextAsset(); t.text = File.ReadAllText(file + ".txt"); return t; });
 			if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && File.Exists(file + ".prefab"))
