@@ -75,6 +75,10 @@ public class DevJobTests
 			Assert.Contains(log, l => l.StartsWith(" name=DebugTransform : P="));
 			Assert.Contains(log, l => l.StartsWith("name=Widget color alpha=1"));
 			Assert.Contains("FPS DayTime=60", Object.FindObjectOfType<ShowFPS>().label.text);
+			// The demo's "Main menu" button loads StartMenu again.
+			GuiGameController gui = Object.FindObjectOfType<GuiGameController>();
+			Assert.True(EngineHost.PressButton("Main menu"));
+			Assert.NotSame(gui, Object.FindObjectOfType<GuiGameController>());
 			Assert.Equal(0, EngineHost.Exceptions);
 		}
 		finally

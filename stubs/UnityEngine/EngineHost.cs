@@ -53,6 +53,7 @@ namespace UnityEngine
 			RunInvokes();
 			Coroutine.RunAll(false);
 			Each("LateUpdate");
+			Each("OnGUI");
 			Coroutine.RunAll(true);
 			for (List<Pending> due; (due = destroys.FindAll(d => d.at <= Time.time)).Count > 0; )
 				foreach (Pending d in due) { destroys.Remove(d); DestroyNow(d.obj); }
@@ -93,6 +94,16 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 		public static void SetTouch(Vector2? position) { Input.SetTouch(position); }
+
+		// Runs a frame in which a GUI.Button of that text answers true once; false if no button took it.
+		public static bool PressButton(string text)
+		{
+			GUI.pressed = text;
+			Frame();
+			bool taken = GUI.pressed == null;
+			GUI.pressed = null;
+			return taken;
+		}
 
 		// ---- object model ----
 
