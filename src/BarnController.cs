@@ -40,6 +40,7 @@ public class BarnController : IInteract {
 	
 	void Update(){
 		vexterLitRender.sharedMaterial.SetColor("_Emission",GetEmissionColor());
+		CheckStartAttackTask();
 	}
 	
 	/**

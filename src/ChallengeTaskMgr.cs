@@ -46,6 +46,7 @@ public class ChallengeTaskMgr
 		} while (curTask != null && id == curTask.m_Id);
 		curTask = tasks[id];
 		curTask.Init();
+		StartBossHunt();
 	}
 	
 	public void CheckTaskProgress(int id, int num = 1)
@@ -78,6 +79,20 @@ public class ChallengeTaskMgr
 		if (curTask.IsCompleted)
 		{
 			GetRandomTask();
+		}
+		else
+		{
+			StartBossHunt();
+		}
+	}
+	
+	// The boss hunt lets the level's boss show (LvMgr), on a level that has one.
+	private void StartBossHunt()
+	{
+		LvMgr lvMgr = GameInstance.Instance().lvMgr;
+		if (curTask.m_Id == 16 && lvMgr.bossEC != null)
+		{
+			lvMgr.StartAssassination();
 		}
 	}
 }

@@ -36,8 +36,8 @@ public class DBData : IPoolable {
     /// <summary>是否能显示箱子</summary>
     public bool IsShowBox()
     {
-        // The constructor leaves internalId at 0, and only IReset sets the -1 that means no single
-        // item, so an object that has not been reset counts as showable.
+        // The constructor leaves internalId at 0; IReset (run by the pool on each new one) sets the
+        // -1 that means no single item.
         for(int i=0; i<weaponPartsNums.Length; ++i)
         {
             if (weaponPartsNums[i] > 0)

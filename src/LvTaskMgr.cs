@@ -44,6 +44,11 @@ public class LvTaskMgr
 		curTask.Init();
 		curTask.lv_TargetNum = num;
 		IsStarting = true;
+		// The boss hunt: the level's boss may show from now on (LvMgr).
+		if (id == 1)
+		{
+			GameInstance.Instance().lvMgr.StartAssassination();
+		}
 	}
 	
 	public void EndLvTask()

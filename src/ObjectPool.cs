@@ -1,7 +1,7 @@
 /*
  * A pool of reusable objects: Init makes initSize of them with NewObject (or the type's own parameterless
  * constructor when no NewObject is given), Obtain hands one out and makes addSize more when none is free,
- * Free and FreeAll take them back, resetting each with IReset.
+ * Free and FreeAll take them back. Each is reset with IReset when made and when taken back.
  */
 using System.Collections.Generic;
 
@@ -30,7 +30,9 @@ public class ObjectPool<T> where T : IPoolable
 	{
 		for (int i = 0; i < num; i++)
 		{
-			freeObjects.Add(NewObject != null ? NewObject() : System.Activator.CreateInstance<T>());
+			T obj = NewObject != null ? NewObject() : System.Activator.CreateInstance<T>();
+			obj.IReset();
+			freeObjects.Add(obj);
 		}
 	}
 

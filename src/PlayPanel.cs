@@ -60,7 +60,7 @@ public class PlayPanel : MonoBehaviour {
 		bool isEndless = GameState.Instance ().M_SceneState == SceneState.ENDLESS;
 		TALSALIOUtil.SetItemVisible (dayWidget, isEndless, true);
 		TALSALIOUtil.SetItemVisible (time_Widget, !isEndless, true);
-		TALSALIOUtil.SetItemVisible (lvTaskBtn, false, true);
+		TALSALIOUtil.SetItemVisible (lvTaskBtn, !isEndless, true);
 
 		if(!isEndless)
 		{

@@ -108,6 +108,27 @@ public class PlayJobTests
 	}
 
 	[Fact]
+	public void J18_TheBossHuntShowsTheBossNearTheBullAndItsDeathWinsTheLevel()
+	{
+		Boot.Story(13);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		EnemyController boss = GameInstance.Instance().lvMgr.bossEC;
+		EngineHost.Frames(10);
+		Assert.False(boss.gameObject.active);
+
+		// The bull comes beside the boss: it shows; the bull's kicks kill it, which completes the level task.
+		world.BPC.transform.position = boss.transform.position + new Vector3(3f, 0f, 0f);
+		EngineHost.Frames(2);
+		Assert.True(boss.gameObject.active);
+		boss.OnAttacked(world.BPC.transform, Vector3.forward, 1f, 100000f, AttackEffect.KNOCK_DOWN);
+		Boot.Until(() => GameInstance.Instance().TaskMgr.lvTaskMgr.CurTask.CurNum == 1, 300);
+		Assert.False(boss.gameObject.active);
+		Boot.Until(() => world.victoryPanelMgr.IsShowing, 200);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void J18_OnTheWeakestDevicesTheSimpleSceneRunsTheLevelWithoutItsBoss()
 	{
 		string scene = GameInstance.survivalSceneName;
@@ -224,6 +245,7 @@ public class PlayJobTests
 		Assert.True(GameInstance.Instance().IsEndlessMode());
 		Assert.Equal(1, SimulatorWorldController.instance.lvEditor.lvId);
 		Assert.NotNull(GameInstance.Instance().TaskMgr.challengeTaskMgr.CurTask);
+		Assert.False(PlayPanel.Instance().lvTaskBtn.gameObject.active);
 		GRunningData run = GameData.Instance().gRunningData;
 		RewardDlgManager reward = MainPanelManager.Instance().rewardDlgMgr;
 		int coins = GameData.Instance().permanentData.coinNum;
@@ -331,6 +353,24 @@ public class PlayJobTests
 		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == "SCORE: 40");
 		// The challenge pays 300 (other coins may come in meanwhile).
 		Assert.True(GameData.Instance().permanentData.coinNum - coins >= 300);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J23_ThreeAliensAttackTheBarnAndKillingThemSavesIt()
+	{
+		Boot.Story(12);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		EngineHost.Frames(2);
+		EnemyController[] attackers = Object.FindObjectsOfType(typeof(EnemyController)).Cast<EnemyController>().Where(e => e.isAttackBarn).ToArray();
+		Assert.Equal(3, attackers.Length);
+
+		foreach (EnemyController enemy in attackers)
+			enemy.OnAttacked(world.BPC.transform, Vector3.forward, 1f, 100000f, AttackEffect.KNOCK_DOWN);
+		Boot.Until(() => world.barnController.GetKillEnemyNum() == 3, 300);
+		Assert.Equal(1, GameInstance.Instance().TaskMgr.lvTaskMgr.CurTask.CurNum);
+		Boot.Until(() => world.victoryPanelMgr.IsShowing, 200);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 
@@ -483,6 +523,8 @@ public class PlayJobTests
 		panel.OnOK();
 		Boot.Until(() => !panel.Showing && !GameInstance.Instance().IsPause(), 60);
 
+		// The level-task button, shown in a story level, opens the panel.
+		Assert.True(PlayPanel.Instance().lvTaskBtn.gameObject.active);
 		world.OnLvTaskShow();
 		Assert.True(panel.Showing);
 		Assert.True(GameInstance.Instance().IsPause());
@@ -561,6 +603,7 @@ public class PlayJobTests
 		SimulatorWorldController world = SimulatorWorldController.instance;
 		TutorialPanelManager tutorial = TutorialPanelManager.Instance();
 		Assert.Equal(0, world.lvEditor.lvId);
+		Assert.False(PlayPanel.Instance().lvTaskBtn.gameObject.active);
 		Assert.True(tutorial.IsTutorialing);
 		Assert.True(world.helpPanelMgr.Showing);
 
@@ -590,6 +633,35 @@ public class PlayJobTests
 		Boot.Until(() => !tutorial.IsTutorialing, 300);
 		Assert.True(GameData.Instance().settingData.tutorial_Play_Over);
 		Assert.True(world.victoryPanelMgr.IsShowing);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J31_TheFirstChestStartsTheWeaponTutorialUpToEquipping()
+	{
+		Boot.Menu();
+		Boot.StartStory(1);
+		// A player past the first level who has not had the weapon tutorial yet.
+		GameData.Instance().settingData.tutorial_Weapon_Over = false;
+		Boot.Until(() => SimulatorWorldController.instance != null && !GameInstance.Instance().IsLoading, 400);
+		EngineHost.Frames(2);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		TutorialPanelManager tutorial = TutorialPanelManager.Instance();
+
+		world.lvEditor.enemyEnitys[0].OnAttacked(world.BPC.transform, Vector3.forward, 1f, 100000f, AttackEffect.KNOCK_DOWN);
+		ChestController chest = null;
+		Boot.Until(() => (chest = Object.FindObjectOfType<ChestController>()) != null, 300);
+		chest.SendMessage("OnTriggerEnter", world.BPC.collider);
+		Boot.Until(() => tutorial.IsTutorialing, 300);
+		Assert.Equal(TutorialPanelManager.STEP_Bag, tutorial.tutorialStep);
+
+		world.OnBag();
+		Assert.Equal(TutorialPanelManager.STEP_ComposeWeapon, tutorial.tutorialStep);
+		EngineHost.Frames(30);
+		GameInstance.Instance().BackpackPanelMgr.GetFirstWeaponItem().upgradeBtn.OnClick();
+		Assert.Equal(TutorialPanelManager.STEP_EquipWeapon, tutorial.tutorialStep);
+		Assert.Equal(TutorialPanelManager.WEAPON_TUTORIAL_DSP[TutorialPanelManager.STEP_EquipWeapon], tutorial.dsp_Label.text);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 
