@@ -156,6 +156,7 @@ public class GameInstance{
 	/// 初始化
 	/// </summary>
 	private void Init(){
+		DeviceUtil.Init();
 		GameData.Load();
 		GameState.Init();
 		

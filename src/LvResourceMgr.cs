@@ -51,7 +51,7 @@ public class LvResourceMgr
 	
 	// 关卡对象
 	public static GameObject[] lv_Object_Prefab;
-	public static readonly int LV_OBJECT_NUM = 20;
+	public static readonly int LV_OBJECT_NUM = 21;
 	
 	/**
 	 * 游戏开始将关卡所需资源全部Load

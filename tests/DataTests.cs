@@ -48,4 +48,27 @@ public class DataTests
 			Assert.True(placed);
 		}
 	}
+
+	[Fact]
+	public void CannonAndCoinLevelsHoldWhatTheirTasksNeed()
+	{
+		DiaryData.LoadData();
+		for (int lv = 0; lv < DiaryManager.DIARY_NUM; lv++)
+		{
+			DiaryData diary = DiaryData.GetDiaryData(lv);
+			if (diary.m_TaskId != 5 && diary.m_TaskId != 11) continue;
+			EngineHost.Reset();
+			EngineHost.LoadScene("Survival_01");
+			SimulatorWorldController.instance.lvEditor.LoadLevel(lv);
+			if (diary.m_TaskId == 5)
+			{
+				// "Get fired from the cannon": an ejector inside a cannon.
+				Assert.Contains(Object.FindObjectsOfType(typeof(Ejector)), e => M3DUtil.IsTheChildOfParent(((Ejector)e).transform, "Cannon"));
+			}
+			else
+			{
+				Assert.True(Object.FindObjectsOfType(typeof(CoinContoller)).Length >= diary.m_TaskNum, "level " + lv);
+			}
+		}
+	}
 }

@@ -63,12 +63,19 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void J1_FirstStartShowsTheLoadingScreenThenTheMenuWithFirstRunData()
 	{
+		// As in a new process, the performance tier is not worked out yet: the start does it, once.
+		PerformanceUtil.isInited = false;
+		string logged = "";
+		Action<string> log = EngineHost.Log;
+		EngineHost.Log = s => logged += s + "\n";
 		Launch();
 		EngineHost.Frames(2);
 		LoadingSceneController loading = LoadingSceneController._instacne;
 		Assert.StartsWith("Tips: ", loading.tips_UILabel.text);
 		Assert.True(loading.progress_Slider.value < 1f);
 		UntilMenu();
+		EngineHost.Log = log;
+		Assert.Single(logged.Split('\n'), l => l.Contains("performance configure init"));
 		Assert.Equal(1f, loading.progress_Slider.value);
 		Assert.Equal(SceneState.MENUSCENE, GameState.Instance().M_SceneState);
 		Assert.Equal(1, Saved.startGameTimes);

@@ -132,9 +132,11 @@ public class PlayJobTests
 	public void J18_OnTheWeakestDevicesTheSimpleSceneRunsTheLevelWithoutItsBoss()
 	{
 		string scene = GameInstance.survivalSceneName;
+		PerformanceUtil.Configure tier = PerformanceUtil.configure;
 		try
 		{
-			// What PerformanceUtil sets for the worst devices.
+			// What PerformanceUtil sets for the worst devices (worked out at the start, not again).
+			PerformanceUtil.isInited = true;
 			PerformanceUtil.configure = PerformanceUtil.Configure.WORST;
 			GameInstance.survivalSceneName = GameInstance.survialSceneName_Simple;
 			Boot.Story(13);
@@ -147,9 +149,24 @@ public class PlayJobTests
 		}
 		finally
 		{
-			PerformanceUtil.configure = PerformanceUtil.Configure.LOW;
+			PerformanceUtil.configure = tier;
 			GameInstance.survivalSceneName = scene;
 		}
+	}
+
+	[Fact]
+	public void J18_TheCoinLevelIsWonByPickingUpTheCoinsItHolds()
+	{
+		Boot.Story(14);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		MTask task = GameInstance.Instance().TaskMgr.lvTaskMgr.CurTask;
+		Assert.Equal(7, task.lv_TargetNum);
+		foreach (Object coin in Object.FindObjectsOfType(typeof(CoinContoller)))
+			((CoinContoller)coin).SendMessage("OnTriggerEnter", world.BPC.collider);
+		Assert.Equal(7, task.CurNum);
+		Boot.Until(() => world.victoryPanelMgr.IsShowing, 200);
+		Assert.Equal(0, EngineHost.Exceptions);
 	}
 
 	[Fact]
