@@ -374,6 +374,27 @@ public class PlayJobTests
 	}
 
 	[Fact]
+	public void J23_TheBossHuntChallengeShowsTheBossOfAnEndlessLevel()
+	{
+		Boot.Menu();
+		// An endless game saved on level 13 (it has a boss), its challenge the boss hunt.
+		EndlessRecord record = GameData.Instance().depotData.GetEndlessRecord();
+		record.needLoad = true;
+		record.player = new CPlayer();
+		record.endlessPlayLv = 13;
+		record.taskRecord = new TaskRecord(16, 0);
+		Boot.EnterEndless();
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		Assert.Equal(16, GameInstance.Instance().TaskMgr.challengeTaskMgr.CurTask.m_Id);
+		EnemyController boss = GameInstance.Instance().lvMgr.bossEC;
+		Assert.False(boss.gameObject.active);
+		world.BPC.transform.position = boss.transform.position + new Vector3(3f, 0f, 0f);
+		EngineHost.Frames(2);
+		Assert.True(boss.gameObject.active);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void J23_ThreeAliensAttackTheBarnAndKillingThemSavesIt()
 	{
 		Boot.Story(12);
