@@ -78,6 +78,17 @@ static class Boot
 		EngineHost.Frames(2);
 	}
 
+	// The bull walks up to the thing, as the host's goto puts it: beside it, facing it; the engine then reports
+	// the contact.
+	public static void WalkUpTo(Transform thing)
+	{
+		BullPlayerController bull = SimulatorWorldController.instance.BPC;
+		Vector3 at = thing.position - bull.transform.forward;
+		at.y = bull.transform.position.y;
+		bull.transform.position = at;
+		EngineHost.Frames(2);
+	}
+
 	public static void Until(Func<bool> done, int maxFrames)
 	{
 		for (int i = 0; i < maxFrames && !done(); i++) EngineHost.Frame();
@@ -343,21 +354,24 @@ public class PlayJobTests
 		GRunningData run = GameData.Instance().gRunningData;
 		run.ReduceHunger_ByPercent(0.5f);
 
-		// The bull's kick lands on each alien of the level (task: kill 3).
+		// The bull walks up to each alien of the level (task: kill 3) and its kick lands.
 		foreach (EnemyController enemy in world.lvEditor.enemyEnitys)
+		{
+			Boot.WalkUpTo(enemy.transform);
 			enemy.OnAttacked(world.BPC.transform, Vector3.forward, 1f, 1000f, AttackEffect.KNOCK_DOWN);
+		}
 		Boot.Until(() => run.killAlienNum == 2, 300);
 		Assert.Equal(2, GameInstance.Instance().TaskMgr.lvTaskMgr.CurTask.CurNum);
 		Assert.All(world.lvEditor.enemyEnitys, e => Assert.False(e.gameObject.active));
 
 		Vector3 at = world.lvEditor.enemyEnitys[0].transform.position;
 		FoodController food = Object.FindObjectsOfType(typeof(FoodController)).Cast<FoodController>().OrderBy(f => (f.transform.position - at).sqrMagnitude).First();
-		food.SendMessage("OnTriggerEnter", world.BPC.collider);
+		Boot.WalkUpTo(food.transform);
 		Assert.True(run.hungerPercent > 0.55f);
 
 		int coins = GameData.Instance().permanentData.coinNum;
 		CoinContoller coin = Object.FindObjectOfType<CoinContoller>();
-		coin.SendMessage("OnTriggerEnter", world.BPC.collider);
+		Boot.WalkUpTo(coin.transform);
 		Assert.Equal(coins + coin.addCoin, GameData.Instance().permanentData.coinNum);
 		Assert.False(coin.gameObject.active);
 		Assert.Equal(0, EngineHost.Exceptions);
@@ -572,21 +586,33 @@ public class PlayJobTests
 		drag.OnPress(false);
 		Assert.Equal(TutorialPanelManager.STEP_MoveBtn, tutorial.tutorialStep);
 		Vector2 pad = new Vector2(Screen.width * 0.2f, Screen.height * 0.2f);
+		Vector3 start = world.BPC.transform.position;
 		EngineHost.SetTouch(pad);
 		EngineHost.Frame();
 		EngineHost.SetTouch(pad + new Vector2(0f, 80f));
 		EngineHost.Frames(10);
 		EngineHost.SetTouch(null);
 		EngineHost.Frame();
+		Assert.True((world.BPC.transform.position - start).magnitude > 1f);
 		Assert.Equal(TutorialPanelManager.STEP_TipEatFood, tutorial.tutorialStep);
 		tutorial.OnClickEvent();
 		Assert.Equal(TutorialPanelManager.STEP_EatFood, tutorial.tutorialStep);
 
-		Object.FindObjectOfType<FoodController>().SendMessage("OnTriggerEnter", world.BPC.collider);
+		Boot.WalkUpTo(Object.FindObjectOfType<FoodController>().transform);
 		Boot.Until(() => tutorial.tutorialStep == TutorialPanelManager.STEP_TipTask, 120);
 		tutorial.OnClickEvent();
+		// The bull walks up to the aliens and kicks until the task is done.
 		foreach (EnemyController enemy in world.lvEditor.enemyEnitys)
-			enemy.OnAttacked(world.BPC.transform, Vector3.forward, 1f, 1000f, AttackEffect.KNOCK_DOWN);
+			for (int i = 0; i < 20 && !enemy.IsDied() && tutorial.IsTutorialing; i++)
+			{
+				Boot.WalkUpTo(enemy.transform);
+				world.OnAttack();
+				EngineHost.Frames(40);
+			}
+		// The first alien of the teaching level drops a chest of weapon parts: walked into, it is opened.
+		ChestController chest = Object.FindObjectOfType<ChestController>();
+		Boot.WalkUpTo(chest.transform);
+		Assert.False(chest.gameObject.active);
 		Boot.Until(() => !tutorial.IsTutorialing, 300);
 		Assert.True(GameData.Instance().settingData.tutorial_Play_Over);
 		Assert.True(world.victoryPanelMgr.IsShowing);

@@ -128,8 +128,8 @@ namespace UnityEngine
 		}
 
 		// "tag = T", "active = false", "position = x y z" (the local position), a property of the object's collider
-		// ("size = x y z", "center = x y z", "radius = r", "height = h", "isTrigger = true"), "enabled = false" (the
-		// object's first Behaviour); else the serialized field of
+		// ("size = x y z", "center = x y z", "radius = r", "height = h", "isTrigger = true") or Rigidbody ("drag = d"),
+		// "enabled = false" (the object's first Behaviour); else the serialized field of
 		// that name: "./A/B" or "." the object of the same hierarchy by path from its root (or the root), a number,
 		// flag or enum name for such a field, else Resources.Load(value); a component type takes the object's component
 		// of that type; an array or List gets the value appended.
@@ -138,8 +138,9 @@ namespace UnityEngine
 			if (field == "tag") { g.tag = value; return; }
 			if (field == "active") { g.selfActive = value != "false"; return; }
 			if (field == "position") { g.transform.localPosition = Vector(value); return; }
-			Collider shape = g.GetComponent<Collider>();
+			Component shape = g.GetComponent<Collider>();
 			PropertyInfo p = shape == null || field == "enabled" ? null : shape.GetType().GetProperty(field);
+			if (p == null && field != "enabled" && (shape = g.GetComponent<Rigidbody>()) != null) p = shape.GetType().GetProperty(field);
 			if (p != null && p.CanWrite)
 			{
 				p.SetValue(shape, p.PropertyType == typeof(Vector3) ? Vector(value) : Convert.ChangeType(value, p.PropertyType, CultureInfo.InvariantCulture));

@@ -1,10 +1,15 @@
 // Stand-in for UnityEngine.Collider and its shapes (the engine is not rebuilt): they hold their values and
-// give world bounds worked out from their transform. No contact happens by itself.
+// give world bounds worked out from their transform; Physics finds their contacts.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Collider : Component
 	{
+		internal static readonly List<Collider> all = new List<Collider>();	// those made so far, for Physics
 		PhysicMaterial m_Material;
+
+		public Collider() { all.Add(this); }
 
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Collision and ContactPoint (the engine is not rebuilt): what a contact message
-// carries. No contact happens by itself, so only whoever reports one fills them.
+// carries, filled by Physics.
 namespace UnityEngine
 {
 	public class Collision

@@ -46,7 +46,7 @@ namespace UnityEngine
 			Time.Advance();
 			Input.NextFrame();
 			StartPending();
-			if (Time.timeScale > 0f) Each("FixedUpdate");
+			if (Time.timeScale > 0f) { Each("FixedUpdate"); Physics.Step(); }
 			if (BeforeUpdate != null) BeforeUpdate();
 			StartPending();
 			Each("Update");
@@ -89,6 +89,7 @@ namespace UnityEngine
 			PlayerPrefs.Unload();
 			Input.Reset();
 			Time.Reset();
+			Physics.Reset();
 		}
 
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }

@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.Rigidbody (the engine is not rebuilt): holds the body's values. There is no
-// simulation: the body does not move by itself; forces change its velocity as one physics step would.
+// Stand-in for UnityEngine.Rigidbody (the engine is not rebuilt): holds the body's values; Physics moves it each
+// fixed step by its velocity; forces change its velocity as one physics step would.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -8,6 +10,10 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
+		internal static readonly List<Rigidbody> all = new List<Rigidbody>();	// those made so far, for Physics
+
+		public Rigidbody() { all.Add(this); }
+
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
