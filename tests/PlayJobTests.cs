@@ -346,6 +346,55 @@ public class PlayJobTests
 	}
 
 	[Fact]
+	public void J23_OnlyARealFlightCountsForTheFlyingChallengeAndTheMattressGivesOne()
+	{
+		Boot.Menu();
+		// An endless game saved on level 2 (it has a mattress), its challenge: stay in the air for 3 s.
+		EndlessRecord record = GameData.Instance().depotData.GetEndlessRecord();
+		record.needLoad = true;
+		record.endlessPlayLv = 2;
+		record.player = new CPlayer();
+		record.player.scale.SetVector3(Vector3.one);
+		record.taskRecord = new TaskRecord(11, 0);
+		Boot.EnterEndless();
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		BullPlayerController bull = world.BPC;
+		ChallengeTaskMgr challenge = GameInstance.Instance().TaskMgr.challengeTaskMgr;
+		GRunningData run = GameData.Instance().gRunningData;
+		Assert.Equal(11, challenge.CurTask.m_Id);
+
+		// Standing is no flight; a jump leaves the ground and lands, too soon to count.
+		EngineHost.Frames(150);
+		Assert.True(bull.IsGrounded);
+		Assert.Equal(0, challenge.CurTask.CurNum);
+		float ground = bull.transform.position.y;
+		world.OnJump();
+		Boot.Until(() => bull.transform.position.y > ground + 1.5f, 30);
+		Boot.Until(() => bull.IsGrounded, 60);
+		Assert.Equal(ground, bull.transform.position.y, 2);
+		Assert.Equal(0, challenge.CurTask.CurNum);
+
+		// A jump on the mattress bounces the bull high: 3 s in the air pay the challenge; the bounce scores.
+		Boot.WalkUpTo(Object.FindObjectOfType<MattressController>().transform);
+		world.OnJump();
+		Boot.Until(() => bull.rigidbody.velocity.y > 20f, 60);
+		Boot.Until(() => run.finishedTaskNum == 1, 150);
+		Boot.Until(() => run.score > 0, 400);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J23_WalkingIntoACarScores()
+	{
+		Boot.Story(9);
+		SimulatorWorldController.instance.lvTaskPanelMgr.OnOK();
+		Boot.WalkUpTo(Object.FindObjectOfType<CarController>().transform);
+		// The CAR collide score, counted into the total when the combo ends.
+		Boot.Until(() => GameData.Instance().gRunningData.score == 20, 300);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void J24_KilledAliensDropFoodAndCoinsArePickedUp()
 	{
 		Boot.Story(1);

@@ -127,15 +127,16 @@ namespace UnityEngine
 			return null;
 		}
 
-		// "tag = T", "active = false", "position = x y z" (the local position), a property of the object's collider
-		// ("size = x y z", "center = x y z", "radius = r", "height = h", "isTrigger = true") or Rigidbody ("drag = d"),
-		// "enabled = false" (the object's first Behaviour); else the serialized field of
+		// "tag = T", "layer = Name", "active = false", "position = x y z" (the local position), a property of the
+		// object's collider ("size = x y z", "center = x y z", "radius = r", "height = h", "isTrigger = true") or
+		// Rigidbody ("drag = d"), "enabled = false" (the object's first Behaviour); else the serialized field of
 		// that name: "./A/B" or "." the object of the same hierarchy by path from its root (or the root), a number,
 		// flag or enum name for such a field, else Resources.Load(value); a component type takes the object's component
 		// of that type; an array or List gets the value appended.
 		static void SetField(GameObject g, string field, string value)
 		{
 			if (field == "tag") { g.tag = value; return; }
+			if (field == "layer") { g.layer = LayerMask.NameToLayer(value); return; }
 			if (field == "active") { g.selfActive = value != "false"; return; }
 			if (field == "position") { g.transform.localPosition = Vector(value); return; }
 			Component shape = g.GetComponent<Collider>();
