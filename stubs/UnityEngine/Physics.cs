@@ -164,7 +164,7 @@ namespace UnityEngine
 			if (to.body != null && !to.body.destroyed && to.body.gameObject != to.col.gameObject) EngineHost.Send(to.body.gameObject, message, value);
 		}
 
-		internal static void Reset() { s_Contacts.Clear(); }
+		internal static void Reset() { s_Contacts.Clear(); Array.Clear(s_Ignored, 0, s_Ignored.Length); }
 
 		// ---- queries ----
 
