@@ -762,10 +762,11 @@ public class PlayJobTests
 		world.lvTaskPanelMgr.OnOK();
 		TutorialPanelManager tutorial = TutorialPanelManager.Instance();
 
+		Boot.WalkUpTo(world.lvEditor.enemyEnitys[0].transform);
 		world.lvEditor.enemyEnitys[0].OnAttacked(world.BPC.transform, Vector3.forward, 1f, 100000f, AttackEffect.KNOCK_DOWN);
 		ChestController chest = null;
 		Boot.Until(() => (chest = Object.FindObjectOfType<ChestController>()) != null, 300);
-		chest.SendMessage("OnTriggerEnter", world.BPC.collider);
+		Boot.WalkUpTo(chest.transform);
 		Boot.Until(() => tutorial.IsTutorialing, 300);
 		Assert.Equal(TutorialPanelManager.STEP_Bag, tutorial.tutorialStep);
 

@@ -78,8 +78,14 @@ public class RaceJobTests
 		ui.OnSwitchView();
 		Assert.Equal("Cow", world.GetViewAnimal().gameobject.name);
 
-		// The result: the four places listed, the race frozen until closed, which makes a new race ready.
-		world.ShowResult();
+		// Ready and Go: the player holds Left round the track; the game counts the Bull's laps and its finish shows
+		// the result: the four places listed, the race frozen until closed, which makes a new race ready.
+		ui.OnRestart();
+		ui.OnStart();
+		ui.OnLeft();
+		Boot.Until(() => Object.FindObjectOfType<VictoryPanelManager>() != null, 3000);
+		Assert.True(bull.IsVictory());
+		Assert.Equal(GameData.Instance().settingData.targetWholeTurns, bull.GetTurns());
 		VictoryPanelManager result = Object.FindObjectOfType<VictoryPanelManager>();
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(4, result.rankInfs.Count(r => r.GetComponent<UILabel>().text.Contains(" : ")));
