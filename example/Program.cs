@@ -138,16 +138,19 @@ static class Program
 		return b;
 	}
 
-	// Walks the bull up to the active object of that name: beside its collider bounds along x, on the bull's side,
-	// at the bull's height, a little inside so that the bounds touch.
+	// Walks the bull up to the active object of that name: just before its collider bounds, facing it (so a kick
+	// lands), at the bull's height, a little inside so that the bounds touch.
 	static void GoTo(string name)
 	{
 		GameObject bull = Bull(), go = EngineHost.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		if (bull == null) { Console.WriteLine("host: no bull"); return; }
 		if (go == null) { Console.WriteLine("host: no active object " + name); return; }
 		Bounds to = BoundsOf(go), from = BoundsOf(bull);
-		float side = from.center.x >= to.center.x ? 1f : -1f;
-		Vector3 centre = new Vector3(to.center.x + side * (to.extents.x + from.extents.x - 0.05f), from.center.y, to.center.z);
+		Vector3 forward = bull.transform.forward, reach = to.extents + from.extents;
+		forward.y = 0f;
+		forward.Normalize();
+		Vector3 centre = to.center - forward * (reach.x * Mathf.Abs(forward.x) + reach.z * Mathf.Abs(forward.z) - 0.05f);
+		centre.y = from.center.y;
 		bull.transform.position += centre - from.center;
 		EngineHost.Frame();
 	}
