@@ -768,6 +768,8 @@ public class PlayJobTests
 		Boot.Until(() => (chest = Object.FindObjectOfType<ChestController>()) != null, 300);
 		Boot.WalkUpTo(chest.transform);
 		Boot.Until(() => tutorial.IsTutorialing, 300);
+		// The player taps the bag once the parts have all flown in (each landing starts the tutorial).
+		EngineHost.Frames(90);
 		Assert.Equal(TutorialPanelManager.STEP_Bag, tutorial.tutorialStep);
 
 		world.OnBag();
