@@ -80,6 +80,19 @@ static class Boot
 
 	// The bull walks up to the thing, as the host's goto puts it: beside it, facing it; the engine then reports
 	// the contact.
+	// Endless mode entered from the menu on a saved game: level lv, its challenge taskId with num done, the
+	// bull as a save keeps it (scale one).
+	public static void SavedEndless(int lv, int taskId, int num)
+	{
+		EndlessRecord record = GameData.Instance().depotData.GetEndlessRecord();
+		record.needLoad = true;
+		record.endlessPlayLv = lv;
+		record.player = new CPlayer();
+		record.player.scale.SetVector3(Vector3.one);
+		record.taskRecord = new TaskRecord(taskId, num);
+		EnterEndless();
+	}
+
 	public static void WalkUpTo(Transform thing)
 	{
 		BullPlayerController bull = SimulatorWorldController.instance.BPC;
@@ -364,11 +377,7 @@ public class PlayJobTests
 	{
 		Boot.Menu();
 		// An endless game saved on level 1, its challenge (jump on two air conditioners) one short.
-		EndlessRecord record = GameData.Instance().depotData.GetEndlessRecord();
-		record.needLoad = true;
-		record.player = new CPlayer();
-		record.taskRecord = new TaskRecord(17, 1);
-		Boot.EnterEndless();
+		Boot.SavedEndless(1, 17, 1);
 		SimulatorWorldController world = SimulatorWorldController.instance;
 		ChallengeTaskMgr challenge = GameInstance.Instance().TaskMgr.challengeTaskMgr;
 		Assert.Equal(17, challenge.CurTask.m_Id);
@@ -389,12 +398,7 @@ public class PlayJobTests
 	{
 		Boot.Menu();
 		// An endless game saved on level 13 (it has a boss), its challenge the boss hunt.
-		EndlessRecord record = GameData.Instance().depotData.GetEndlessRecord();
-		record.needLoad = true;
-		record.player = new CPlayer();
-		record.endlessPlayLv = 13;
-		record.taskRecord = new TaskRecord(16, 0);
-		Boot.EnterEndless();
+		Boot.SavedEndless(13, 16, 0);
 		SimulatorWorldController world = SimulatorWorldController.instance;
 		Assert.Equal(16, GameInstance.Instance().TaskMgr.challengeTaskMgr.CurTask.m_Id);
 		EnemyController boss = GameInstance.Instance().lvMgr.bossEC;
@@ -410,13 +414,7 @@ public class PlayJobTests
 	{
 		Boot.Menu();
 		// An endless game saved on level 2 (it has a mattress), its challenge: stay in the air for 3 s.
-		EndlessRecord record = GameData.Instance().depotData.GetEndlessRecord();
-		record.needLoad = true;
-		record.endlessPlayLv = 2;
-		record.player = new CPlayer();
-		record.player.scale.SetVector3(Vector3.one);
-		record.taskRecord = new TaskRecord(11, 0);
-		Boot.EnterEndless();
+		Boot.SavedEndless(2, 11, 0);
 		SimulatorWorldController world = SimulatorWorldController.instance;
 		BullPlayerController bull = world.BPC;
 		ChallengeTaskMgr challenge = GameInstance.Instance().TaskMgr.challengeTaskMgr;
