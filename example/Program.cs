@@ -126,11 +126,14 @@ static class Program
 		return GameObject.Find(GameData.BullPlayerName);
 	}
 
+	// The bounds of the thing's solid colliders, where it has some (a knocked-down alien's body, not its capsule, which
+	// is then a trigger), else of all of them.
 	static Bounds BoundsOf(GameObject g)
 	{
 		Bounds b = new Bounds(g.transform.position, Vector3.zero);
 		bool any = false;
-		foreach (Collider c in g.GetComponentsInChildren<Collider>())
+		Collider[] all = g.GetComponentsInChildren<Collider>(), solid = all.Where(c => c.enabled && !c.isTrigger).ToArray();
+		foreach (Collider c in solid.Length > 0 ? solid : all)
 		{
 			if (!any) b = c.bounds; else { b.Encapsulate(c.bounds.min); b.Encapsulate(c.bounds.max); }
 			any = true;

@@ -355,11 +355,25 @@ public class PlayJobTests
 		EngineHost.Frames(60);
 		Assert.False(bull.Player.IsState(BullPlayer.g_Attack_State));
 
+		// The tongue catches the bomb in front and the bull pulls it along as it walks; a second tap lets go.
+		Transform bomb = Object.FindObjectOfType<BombController>().transform;
+		Boot.WalkUpTo(bomb);
 		world.OnTongue();
 		Assert.True(bull.Player.IsTongueing);
 		Assert.True(bull.animationComponent[bull.Player.animationNames.tongue].enabled);
 		EngineHost.Frames(40);
 		Assert.False(bull.Player.IsTongueing);
+		Vector3 from = bomb.position;
+		EngineHost.SetTouch(pad);
+		EngineHost.Frame();
+		EngineHost.SetTouch(pad + new Vector2(0f, 100f));
+		EngineHost.Frames(30);
+		EngineHost.SetTouch(null);
+		Assert.True((bomb.position - from).magnitude > 5f);
+		Assert.True((bomb.position - bull.RagdollRigidbody.position).magnitude < 0.5f);
+		world.OnTongue();
+		EngineHost.Frames(30);
+		Assert.True(bomb.position.y < 1f);
 
 		// Dragging the screen turns the camera round the bull.
 		DragPanelHandler drag = Object.FindObjectOfType<DragPanelHandler>();
@@ -384,8 +398,10 @@ public class PlayJobTests
 		GRunningData run = GameData.Instance().gRunningData;
 		int coins = GameData.Instance().permanentData.coinNum;
 
-		Object.FindObjectOfType<AirConditionController>().SendMessage("OnTriggerEnter", world.BPC.collider);
+		// The bull walks into the air stream: it counts, and the air lifts the bull.
+		Boot.WalkUpTo(Object.FindObjectOfType<AirConditionController>().transform);
 		Assert.Equal(1, run.finishedTaskNum);
+		Boot.Until(() => world.BPC.rigidbody.velocity.y > 0.2f, 30);
 		Boot.Until(() => run.score == 40, 400);
 		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == "SCORE: 40");
 		// The challenge pays 300 (other coins may come in meanwhile).
@@ -450,6 +466,12 @@ public class PlayJobTests
 		EngineHost.Frames(2);
 		EnemyController[] attackers = Object.FindObjectsOfType(typeof(EnemyController)).Cast<EnemyController>().Where(e => e.isAttackBarn).ToArray();
 		Assert.Equal(3, attackers.Length);
+		// They come from their refresh points round the barn and walk up to it.
+		Collider barn = world.barnController.collider;
+		float[] far = attackers.Select(e => (barn.ClosestPointOnBounds(e.transform.position) - e.transform.position).magnitude).ToArray();
+		Assert.All(far, d => Assert.True(d > 15f));
+		EngineHost.Frames(300);
+		Assert.All(attackers, e => Assert.True((barn.ClosestPointOnBounds(e.transform.position) - e.transform.position).magnitude < far[Array.IndexOf(attackers, e)] - 2f));
 
 		foreach (EnemyController enemy in attackers)
 			enemy.OnAttacked(world.BPC.transform, Vector3.forward, 1f, 100000f, AttackEffect.KNOCK_DOWN);
@@ -460,13 +482,16 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void J23_WalkingIntoACarScores()
+	public void J23_CrashingIntoACarCountsForTheChallengeAndScores()
 	{
-		Boot.Story(9);
-		SimulatorWorldController.instance.lvTaskPanelMgr.OnOK();
+		Boot.Menu();
+		// An endless game saved on level 9 (it has a car), its challenge: crash into cars.
+		Boot.SavedEndless(9, 7, 0);
 		Boot.WalkUpTo(Object.FindObjectOfType<CarController>().transform);
-		// The CAR collide score, counted into the total when the combo ends.
-		Boot.Until(() => GameData.Instance().gRunningData.score == 20, 300);
+		Assert.Equal(1, GameInstance.Instance().TaskMgr.challengeTaskMgr.CurTask.CurNum);
+		Assert.True(SimulatorWorldController.instance.BPC.Player.IsRagdollState);
+		// The crash score, counted into the total when the combo ends.
+		Boot.Until(() => GameData.Instance().gRunningData.score > 0, 400);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 
@@ -491,14 +516,43 @@ public class PlayJobTests
 
 		Vector3 at = world.lvEditor.enemyEnitys[0].transform.position;
 		FoodController food = Object.FindObjectsOfType(typeof(FoodController)).Cast<FoodController>().OrderBy(f => (f.transform.position - at).sqrMagnitude).First();
+		// Walked into, the food is eaten once.
+		float hunger = run.hungerPercent;
 		Boot.WalkUpTo(food.transform);
-		Assert.True(run.hungerPercent > 0.55f);
+		Assert.InRange(run.hungerPercent - hunger, food.addHunger / 100f - 0.01f, food.addHunger / 100f);
 
 		int coins = GameData.Instance().permanentData.coinNum;
 		CoinContoller coin = Object.FindObjectOfType<CoinContoller>();
 		Boot.WalkUpTo(coin.transform);
 		Assert.Equal(coins + coin.addCoin, GameData.Instance().permanentData.coinNum);
 		Assert.False(coin.gameObject.active);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void J24_WokenAliensTurnToTheBullAmongThemAndShootIt()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		BullPlayerController bull = world.BPC;
+		// The level's two aliens face the same way; the bull stands in their region between them, behind one.
+		EnemyController[] aliens = world.lvEditor.enemyEnitys.ToArray();
+		Vector3 between = (aliens[0].transform.position + aliens[1].transform.position) * 0.5f + Vector3.right * 1.5f;
+		bull.transform.position = new Vector3(between.x, bull.transform.position.y, between.z);
+		int behind = Array.FindIndex(aliens, a => !M3DUtil.IsInViewFeild(a.transform.forward, bull.ActualCenter - a.ActualCenter, 100));
+		Vector3 heading = aliens[behind].transform.forward;
+		bool[] shot = new bool[aliens.Length];
+		for (int i = 0; i < 300; i++)
+		{
+			EngineHost.Frame();
+			for (int a = 0; a < aliens.Length; a++)
+				shot[a] |= aliens[a].pAnimation.IsPlaying("magic attack") && M3DUtil.IsInViewFeild(aliens[a].transform.forward, bull.ActualCenter - aliens[a].ActualCenter, 100);
+		}
+		// Each shot the bull in front of it; the one it stood behind turned round to.
+		Assert.All(shot, Assert.True);
+		Assert.True(Vector3.Angle(heading, aliens[behind].transform.forward) > 90f);
+		Assert.True(GameData.Instance().gRunningData.hpPercent < 1f);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 

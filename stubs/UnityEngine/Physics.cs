@@ -1,9 +1,11 @@
 // Stand-in for UnityEngine.Physics, RaycastHit and LayerMask (the engine is not rebuilt). A plain physics: each
 // collider is its axis-aligned world bounds. Each fixed step a non-kinematic Rigidbody moves by its velocity (with
-// gravity when useGravity, slowed by its drag); one under another non-kinematic body is carried by it (no joints). A body coming down
-// onto a non-trigger collider without a Rigidbody rests on its top. Bounds that overlap (or touch) send
-// OnTrigger* (either is a trigger) or OnCollision* (neither is) to both sides. The queries answer from the same
-// bounds. No friction, bounce, joints or rotation. Layers are the engine's built-in ones plus the game's own.
+// gravity when useGravity, slowed by its drag) and turns by its angular velocity; one under another non-kinematic
+// body is carried by it. A spring joint keeps its body within its maxDistance of the connected body. A body coming
+// down onto a non-trigger collider without a Rigidbody rests on its top. Bounds that overlap (or touch) send
+// OnTrigger* (either is a trigger) or OnCollision* (neither is) to both sides that are still active. The queries
+// answer from the same bounds. No friction, bounce or springiness; bounds ignore rotation. Layers are the engine's
+// built-in ones plus the game's own.
 using System;
 using System.Collections.Generic;
 
@@ -77,6 +79,27 @@ namespace UnityEngine
 				Vector3 d = body.velocity * dt;
 				body.transform.position += d;
 				moved[body] = d.y;
+				if (body.freezeRotation) continue;
+				// radians a second, at most maxAngularVelocity, slowed by the angular drag
+				Vector3 w = body.angularVelocity;
+				if (w.magnitude > body.maxAngularVelocity) w = w.normalized * body.maxAngularVelocity;
+				w *= Mathf.Clamp01(1f - body.angularDrag * dt);
+				body.angularVelocity = w;
+				if (w != Vector3.zero) body.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * body.transform.rotation;
+			}
+
+			// A spring joint whose maxDistance is a number holds its body within it of the connected body; what
+			// moved it away is stopped.
+			foreach (Joint j in Live(Joint.all))
+			{
+				SpringJoint spring = j as SpringJoint;
+				Rigidbody body = j.rigidbody;
+				if (spring == null || spring.connectedBody == null || float.IsNaN(spring.maxDistance) || body == null || !Simulated(body)) continue;
+				Vector3 off = body.position - spring.connectedBody.position;
+				if (off.magnitude <= spring.maxDistance) continue;
+				Vector3 dir = off.normalized;
+				body.position = spring.connectedBody.position + dir * spring.maxDistance;
+				body.velocity -= dir * Mathf.Max(0f, Vector3.Dot(body.velocity, dir));
 			}
 
 			List<Shape> shapes = Shapes();
@@ -160,8 +183,9 @@ namespace UnityEngine
 				collision.contacts = new[] { new ContactPoint { point = point } };
 				value = collision;
 			}
-			if (!to.col.destroyed) EngineHost.Send(to.col.gameObject, message, value);
-			if (to.body != null && !to.body.destroyed && to.body.gameObject != to.col.gameObject) EngineHost.Send(to.body.gameObject, message, value);
+			// Not to an object that an earlier message of this step switched off.
+			if (!to.col.destroyed && to.col.gameObject.activeInHierarchy) EngineHost.Send(to.col.gameObject, message, value);
+			if (to.body != null && !to.body.destroyed && to.body.gameObject != to.col.gameObject && to.body.gameObject.activeInHierarchy) EngineHost.Send(to.body.gameObject, message, value);
 		}
 
 		internal static void Reset() { s_Contacts.Clear(); Array.Clear(s_Ignored, 0, s_Ignored.Length); }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rigidbody (the engine is not rebuilt): holds the body's values; Physics moves it each
-// fixed step by its velocity; forces change its velocity as one physics step would.
+// fixed step by its velocity and turns it by its angular velocity; forces change them as one physics step would.
 using System.Collections.Generic;
 
 namespace UnityEngine
