@@ -1,5 +1,5 @@
 // The race (J34): RaceScene reached from the menu, the Bull against the Cow and Goats, the prop boxes and their
-// buttons, the settings panel, the ranking strip and the result panel.
+// buttons, a rake and a missile, the settings panel, the ranking strip and the result panel.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -37,12 +37,49 @@ public class RaceJobTests
 		// The racers stand on the start line of a closed track: just past the first guide line.
 		Assert.Equal(0, Navigation.GetInLineRegionNo(bull.center));
 
-		// Go at once, without Ready.
+		// Go at once, without Ready. Till the restart the Goats are lifted out of reach and the Cow keeps the
+		// slowdown skill (it neither charges nor rebounds), so that only the Bull acts on the Cow (its random prop last).
 		ui.OnStart();
+		Animal cow = world.GetThreatTargets(0, bull, float.MaxValue, 360f).First(a => a.gameobject.name == "Cow");
+		cow.GetSkillManager().SetSkillType(SkillManager.SkillType.SLOWDOWN);
+		GameObject.Find("World/Goat").transform.position += Vector3.up * 1000f;
+		GameObject.Find("World/Goat1").transform.position += Vector3.up * 1000f;
 		EngineHost.Frames(30);
 		Assert.Equal(WorldController.GameState.PLAYING, world.gameState);
 		Assert.Equal(0, EngineHost.Exceptions);
 		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == bull.GetRank() + " / 4");
+
+		// The Rake button's tap reaches PlayUIManager.OnRake: a rake is dropped behind the Bull.
+		int rakes = world.rakeObjects.Count;
+		ui.rakeBtn.SetActive(true);
+		ui.rakeBtn.SendMessage("OnClick");
+		Assert.Equal(rakes + 1, world.rakeObjects.Count);
+		Assert.False(ui.rakeBtn.active);
+
+		// The slowdown skill on a Cow ahead of the Bull halves its speed for the skill's 3 s.
+		cow.gameobject.transform.position = bull.gameobject.transform.position + bull.gameobject.transform.forward * 10f;
+		bull.GetSkillManager().SetSkillType(SkillManager.SkillType.SLOWDOWN);
+		EngineHost.Frames(2);
+		float speed = cow.gameobject.GetComponent<Motor>().walkingSpeed;
+		ui.OnSlowDown();
+		EngineHost.Frames(2);
+		Assert.InRange(cow.gameobject.GetComponent<Motor>().walkingSpeed, speed * 0.45f, speed * 0.55f);
+		EngineHost.Frames(4 * 30);
+		Assert.InRange(cow.gameobject.GetComponent<Motor>().walkingSpeed, speed * 0.9f, speed * 1.1f);
+
+		// The Cow, a step short of the dropped rake, runs into it: it faints, and the rake springs and goes.
+		GameObject rake = world.rakeObjects[world.rakeObjects.Count - 1];
+		cow.gameobject.transform.position = rake.transform.position + Vector3.up * 0.5f - cow.gameobject.rigidbody.velocity * Time.fixedDeltaTime;
+		Boot.Until(() => rake == null, 30);
+		Assert.True(cow.IsFaint());
+
+		// A missile fired at the fainted Cow, put ahead of the Bull, flies to it and hits it: the Cow is blown up and the
+		// missile goes.
+		cow.gameobject.transform.position = bull.gameobject.transform.position + bull.gameobject.transform.forward * 10f;
+		bull.playerController.ShotMissile(cow, false);
+		GameObject missile = Object.FindObjectOfType<Missile>().gameObject;
+		Boot.Until(() => missile == null, 60);
+		Assert.True(cow.IsBlowUp());
 
 		// The Bull runs through a prop box: the box breaks and the prop's button shows; using it hides it.
 		GameObject box = GameObject.Find("World/Props/Group/prop");
@@ -55,25 +92,6 @@ public class RaceJobTests
 		onClick[prop]();
 		EngineHost.Frames(2);
 		Assert.False(propButtons[prop].active);
-
-		// The Rake button's tap reaches PlayUIManager.OnRake: a rake is dropped behind the Bull.
-		int rakes = world.rakeObjects.Count;
-		ui.rakeBtn.SetActive(true);
-		ui.rakeBtn.SendMessage("OnClick");
-		Assert.Equal(rakes + 1, world.rakeObjects.Count);
-		Assert.False(ui.rakeBtn.active);
-
-		// The slowdown skill on a Cow ahead of the Bull halves its speed for the skill's 3 s.
-		Animal cow = world.GetThreatTargets(0, bull, float.MaxValue, 360f).First(a => a.gameobject.name == "Cow");
-		cow.gameobject.transform.position = bull.gameobject.transform.position + bull.gameobject.transform.forward * 10f;
-		bull.GetSkillManager().SetSkillType(SkillManager.SkillType.SLOWDOWN);
-		EngineHost.Frames(2);
-		float speed = cow.gameobject.GetComponent<Motor>().walkingSpeed;
-		ui.OnSlowDown();
-		EngineHost.Frames(2);
-		Assert.InRange(cow.gameobject.GetComponent<Motor>().walkingSpeed, speed * 0.45f, speed * 0.55f);
-		EngineHost.Frames(4 * 30);
-		Assert.InRange(cow.gameobject.GetComponent<Motor>().walkingSpeed, speed * 0.9f, speed * 1.1f);
 
 		ui.OnSwitchView();
 		Assert.Equal("Cow", world.GetViewAnimal().gameobject.name);
