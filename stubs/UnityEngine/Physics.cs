@@ -2,10 +2,10 @@
 // collider is its axis-aligned world bounds. Each fixed step a non-kinematic Rigidbody moves by its velocity (with
 // gravity when useGravity, slowed by its drag) and turns by its angular velocity; one under another non-kinematic
 // body is carried by it. A spring joint keeps its body within its maxDistance of the connected body. A body coming
-// down onto a non-trigger collider without a Rigidbody rests on its top. Bounds that overlap (or touch) send
-// OnTrigger* (either is a trigger) or OnCollision* (neither is) to both sides that are still active. The queries
-// answer from the same bounds. No friction, bounce or springiness; bounds ignore rotation. Layers are the engine's
-// built-in ones plus the game's own.
+// down onto a non-trigger collider without a Rigidbody rests on its top (still falling in the step it arrives).
+// Bounds that overlap (or touch) send OnTrigger* (either is a trigger) or OnCollision* (neither is) to both sides
+// that are still active. The queries answer from the same bounds. No friction, bounce or springiness; bounds ignore
+// rotation. Layers are the engine's built-in ones plus the game's own.
 using System;
 using System.Collections.Generic;
 
@@ -117,9 +117,11 @@ namespace UnityEngine
 					if (s.b.center.y - dy >= oTop - Skin) top = Mathf.Max(top, oTop);
 				}
 				if (top == float.MinValue || s.b.min.y >= top) continue;
-				float lift = top - s.b.min.y;
+				float lift = top - s.b.min.y, above = s.b.min.y - dy - top;
 				s.body.transform.position += new Vector3(0f, lift, 0f);
-				s.body.velocity = new Vector3(s.body.velocity.x, 0f, s.body.velocity.z);
+				// In the step it arrives it keeps the speed that just brought it down to the top, as the engine's
+				// contact solver does; resting there, its downward speed is stopped.
+				s.body.velocity = new Vector3(s.body.velocity.x, above > Skin ? -above / dt : 0f, s.body.velocity.z);
 				foreach (Shape t in shapes) if (t.body == s.body) t.b.center += new Vector3(0f, lift, 0f);
 			}
 
