@@ -42,7 +42,7 @@ static class Program
 			break;
 		case "click":
 			string name = Nth(string.Join(" ", w.Skip(1)), out n);
-			GameObject go = EngineHost.Objects.Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(n - 1);
+			GameObject go = EngineHost.Objects.Where(g => g.name == name && g.activeInHierarchy).OrderBy(g => g.GetComponent<UIButton>() == null).ElementAtOrDefault(n - 1);
 			if (go != null) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); EngineHost.Frame(); }
 			else if (!EngineHost.PressButton(name)) Console.WriteLine("host: no active object or GUI button " + name);
 			break;
