@@ -175,11 +175,12 @@ public class ScoreCount
 
         if (ia == InteractAction.COLLIDE || num > g_MaxSameCountNum)
         {
-            ComputerScore(ia, targetObject);
+            ComputerScore(ia, targetObject, num);
         }
         else
         {
             Record record = new Record(ia, targetObject);
+            record.num = num;
             waitQueue.Enqueue(record);
         }
     }
@@ -187,10 +188,9 @@ public class ScoreCount
     /// <summary>
     /// 计算分数
     /// </summary>
-    public void ComputerScore(InteractAction ia, string targetObject)
+    public void ComputerScore(InteractAction ia, string targetObject, int actionNum)
     {
 
-        int actionNum = GetActionNum(ia, targetObject);
         InteractData id=InteractData.GetInteractData(targetObject);
         
        
@@ -372,7 +372,7 @@ public class ScoreCount
         if (num > 0)
         {
             Record record = waitQueue.Dequeue();
-            ComputerScore(record.ia, record.targetObject);
+            ComputerScore(record.ia, record.targetObject, record.num);
            
         }
     }

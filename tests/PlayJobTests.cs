@@ -496,6 +496,22 @@ public class PlayJobTests
 	}
 
 	[Fact]
+	public void J23_QuickRepeatsInTheQueueScoreTheFirstTimeAndTheRepeat()
+	{
+		Boot.Story(1);
+		SimulatorWorldController world = SimulatorWorldController.instance;
+		world.lvTaskPanelMgr.OnOK();
+		// A kick at a car, then two quick kicks at people (they wait in the queue): the first at people earns the
+		// first-time 15, the second the repeat 3, and each kick raises the multiplier.
+		world.InfPanelManager.HandleInteract(InteractAction.ATTACK, "Car");
+		world.InfPanelManager.HandleInteract(InteractAction.ATTACK, "People");
+		world.InfPanelManager.HandleInteract(InteractAction.ATTACK, "People");
+		Boot.Until(() => GameData.Instance().gRunningData.score > 0, 400);
+		Assert.Equal((30 + 15 + 3) * 3, GameData.Instance().gRunningData.score);
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void J24_KilledAliensDropFoodAndCoinsArePickedUp()
 	{
 		Boot.Story(1);
