@@ -156,6 +156,7 @@ public class ScoreCount
         magnificationScore = 0;
         scoreName = string.Empty;
         records.Clear();
+        waitQueue.Clear();
         
     }
 
