@@ -220,7 +220,7 @@ public class DynamicBonusEffect{
 
     /// <summary>
     /// Starts a box from raw values instead of a DBData, setting internalNum and internalType
-    /// directly; 1 over 1 gives addNum 1.
+    /// directly and giving the box a fresh request with them; 1 over 1 gives addNum 1.
     /// </summary>
     public void StartAnimation_Box(Vector3 startPot, Vector3 endPot, Vector3 startScale, Vector3 endScale,
      int internalNum, DynamicEffectType internalType, bool isInternal)
@@ -228,6 +228,9 @@ public class DynamicBonusEffect{
         DynamicObject_Box dynamicObject = pool_Box.Obtain();
         dynamicObject.internalNum = internalNum;
         dynamicObject.internalType = internalType;
+        dynamicObject.dbData = pool_DBData.Obtain();
+        dynamicObject.dbData.num = internalNum;
+        dynamicObject.dbData.internalType = internalType;
         SetObject(dynamicObject, startPot, endPot, startScale, endScale, DynamicEffectType.BOX, isInternal, 0, 1, 1);
     }
 
