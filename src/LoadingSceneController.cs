@@ -44,6 +44,8 @@ public class LoadingSceneController : MonoBehaviour
 		
 		gameObject.SetActiveRecursively (true);
 		progress_Slider.value = 0f;
+		_nowprocess = 0;
+		async = null;
 		isLoadingOver = false;
 		Time.timeScale = 1f;
 
