@@ -84,9 +84,8 @@ public class DepotData : RWData
 			return;
 		}
 		
-		for (int i = 0; i < dataPartss.Count; i++) {
-			int id = dataPartss[i].id;
-			dataPartss[i].num += partsNums[id];
+		for (int i = 0; i < partsNums.Length; i++) {
+			Add_Parts_Num(i, partsNums[i]);
 		}
 	}
 	
