@@ -1,7 +1,7 @@
 /*
  * Health bar that follows the GameObject go each frame. It finds the Animal through the player or
  * AI controller once, keeps itself 2 units above go, faces the camera except while the world is
- * loading, and copies the animal's health fraction into the slider.
+ * loading or no animal is found yet, and copies the animal's health fraction into the slider.
  */
 using UnityEngine;
 
@@ -42,7 +42,7 @@ public class HealthProgress : MonoBehaviour {
 		pot.y += 2f;
 		transform.position = pot;
 		
-		if(animal.worldController.gameState == WorldController.GameState.PERPARE)
+		if(animal == null || animal.worldController.gameState == WorldController.GameState.PERPARE)
 		{
 			transform.localRotation = Quaternion.identity;
 		} else {
