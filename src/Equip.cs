@@ -28,8 +28,8 @@ public class Equip
 	{
 		get
 		{
-			// strengtheningLv alone indexes the flat table of TYPENUM × MAX_STRENGTHNUM entries.
-			return EquipData.strengthenings[strengtheningLv];
+			// The flat table holds MAX_STRENGTHNUM entries for each of the TYPENUM types in turn.
+			return EquipData.strengthenings[EquipData.equipDatas[id].typeId * EquipData.MAX_STRENGTHNUM + strengtheningLv];
 		}
 	}
 	public float LifeAdd
