@@ -938,7 +938,7 @@ public class TutorialPanelManager : MonoBehaviour {
     {
         dsp_Label.transform.localPosition = pot;
         dsp_Label.text = addContinue? text + TAP_CONTINUE : text;
-        M3DUtil.SetItemVisible(dsp_Label.transform.GetChild(0).gameObject, false);
+        M3DUtil.SetItemVisible(dsp_Label.transform.GetChild(0).gameObject, !hideBg);
     }
 
     void HandAnimation(Vector3 startPot, Vector3 endPot)
