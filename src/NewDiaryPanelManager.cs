@@ -1,8 +1,8 @@
 /*
  * Runs the level picker as a wheel of LOOPITEM_NUM recycled NewDiaryItem cells. Each frame Update
- * finds the active cell nearest itemCenterPot. When that cell changes, OnCenterItemChanged refills
- * every cell with the level at its ring offset from the center, shows only in-range cells within
- * three levels, and refreshes the detail panel. When UICenterOnChild finishes snapping, the detail
+ * finds the active cell nearest itemCenterPot. When that cell changes, OnCenterItemChanged shows
+ * only in-range cells within three levels, refills every cell with the level at its ring offset
+ * from the center, and refreshes the detail panel. When UICenterOnChild finishes snapping, the detail
  * panel follows the snapped cell. Showing pauses the game and hiding resumes it.
  */
 using UnityEngine;
@@ -187,10 +187,9 @@ public class NewDiaryPanelManager : MonoBehaviour , IPanel{
 		centerDiaryId = item.DiaryId;
 		lastCenterId = centerId;
 				
+		UpdateValidItem();
 		UpdateItemContent();
 		UpdateDiaryItemContent(centerDiaryId);
-		
-		UpdateValidItem();
 	}
 	
 	private void CheckCenterItemChange(){

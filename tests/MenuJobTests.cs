@@ -193,6 +193,19 @@ public class MenuJobTests : IDisposable
 		Assert.True(Shown(content.mode_Start_Widget));
 		Top.OnBack();
 		Assert.False(Menu.newDiaryPanelMgr.gameObject.activeSelf);
+
+		// With ten levels open, turning the wheel one cell brings level 6 into view: it is drawn as level 6.
+		Data.depotData.maxCanPlayDiaryId = 10;
+		Menu.OnSurvialMode();
+		EngineHost.Frames(2);
+		Menu.newDiaryPanelMgr.uiScrollView.transform.localPosition += new Vector3(0f, 100f, 0f);
+		EngineHost.Frames(2);
+		NewDiaryItem cell = Menu.newDiaryPanelMgr.newDiaryItems.Single(i => i.DiaryId == 5);
+		Assert.True(Shown(cell));
+		Assert.Equal("6", cell.id_Label.text);
+		Assert.False(Shown(cell.lockWdiget));
+		Assert.False(Shown(cell.fixId_Label));
+		Assert.DoesNotContain(cell.star_Sprites, Shown);
 	}
 
 	[Fact]
