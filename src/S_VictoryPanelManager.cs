@@ -262,9 +262,9 @@ public class S_VictoryPanelManager : MonoBehaviour {
             getStarNum = 0;
         }
 
-        if (getStarNum >= lastGetStarNum)
+        if (getStarNum > lastGetStarNum || getStarNum == lastGetStarNum && score > diary.Score)
         {
-            diary.StarNum = getStarNum;//如果超过纪录，则替换
+            diary.StarNum = getStarNum;//如果超过纪录（星级更多，或星级相同而分数更高），则替换
             diary.Score = score;
             diary.KillAlieNum = killAilenNum;
             diary.TimeLeft = (int)timeLeft;
@@ -632,12 +632,12 @@ public class S_VictoryPanelManager : MonoBehaviour {
     void OnAskRateYes()
     {
         Platform.Rating();
-        isHandleOver = true;
+        CheckLvUp();
         GameData.Instance().settingData.isRate = true;
     }
     void OnAskRateNo()
     {
-        isHandleOver = true;
+        CheckLvUp();
     }
     #region 旧的
     [System.Obsolete]
