@@ -285,9 +285,10 @@ public class GameInstance{
 	public void OnDepotClose_Tutorial(){
 		backpackPanelMgr.IOnBack();
 		playSurvivalPanels.Remove(backpackPanelMgr);
+		playFreePanels.Remove(backpackPanelMgr);
 		
 		//弹起顶部,但不显示对话框和dailybonus
-		if(playSurvivalPanels.Count == 0){
+		if(playSurvivalPanels.Count == 0 && playFreePanels.Count == 0){
 			MainPanelManager.Instance().ShowTop_CoinGem();
 		}
 	}
@@ -550,7 +551,10 @@ public class GameInstance{
 	private void OnBack_Play_Story(){
 		IPanel rPanel = RemovePanelInQueue();
 		if( rPanel!=null){
-			rPanel.IOnBack();
+			if(!rPanel.IOnBack()){
+				AddPanelToQueue(rPanel);
+				return;
+			}
 			//面板关闭操作
 			if(playSurvivalPanels.Count == 0){
 				MainPanelManager.Instance().ShowTop_CoinGem();
@@ -571,7 +575,10 @@ public class GameInstance{
 	private void OnBack_Play_Endless(){
 		IPanel rPanel = RemovePanelInQueue();
 		if( rPanel!=null){
-			rPanel.IOnBack();
+			if(!rPanel.IOnBack()){
+				AddPanelToQueue(rPanel);
+				return;
+			}
 			//面板关闭操作
 			if(playFreePanels.Count == 0){
 				MainPanelManager.Instance().ShowTop_CoinGem();
