@@ -58,9 +58,9 @@ public class RewardDlgManager : MonoBehaviour
 	{
 		TALSALIOUtil.SetItemVisible (this, true, true);
 		this.rewardDlgDatas = rgds;
-		ShowNext ();
 		OnFinished = null;
 		isShowing = true;
+		ShowNext ();
 		dsp_Label.text = dsp;
 	}
 
