@@ -181,8 +181,8 @@ public class Achivement
 	}
 	public bool IsCompleted()
 	{
-		// Depends only on the level, not on whether that level's target has been reached.
-		return IsMaxLv();
+		// Completed once the last level's reward is claimed.
+		return IsMaxLv() && IsRewarded;
 	}
 	public bool IsCanGetReward()
 	{
