@@ -2743,7 +2743,7 @@ public class BullPlayerController : IInteract
         transform.rotation = Quaternion.Euler(initRotate);
         transform.rotation = Quaternion.identity;
 
-        runningData.Init();
+        runningData.Init(this);
     }
 
 

@@ -68,8 +68,9 @@ public class SimulatorRunningData {
     /// <summary>
     /// 初始化...
     /// </summary>
-    public void Init()
+    public void Init(BullPlayerController bpc)
     {
+        baseY = bpc.ActualPot.y;
         curHeight = 0f;
         maxHeight = 0f;
         toLastGroundedPoint_Height = 0f;
