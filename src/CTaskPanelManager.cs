@@ -133,7 +133,7 @@ public class CTaskPanelManager : MonoBehaviour {
 	public void Hide()
 	{
 		relative_Left = 10f;
-		relative_Right = 374f;
+		relative_Right = 284f;
 		bg.leftAnchor.absolute = (int)relative_Left;
 		bg.rightAnchor.absolute = (int)relative_Right;
 	}
