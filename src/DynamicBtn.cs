@@ -33,9 +33,9 @@ public class DynamicBtn : MonoBehaviour {
 	
 	protected void OnDragOver()
 	{
-		if (highLighted)
+		if (!highLighted)
 		{
-			OnHighLight(false);
+			OnHighLight(true);
 		}
 	}
 	
