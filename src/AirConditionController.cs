@@ -15,6 +15,7 @@ public class AirConditionController : MonoBehaviour{
 	}
 	
 	void FixedUpdate(){
+		impactRigidbodys.RemoveAll(r => r == null || !r.gameObject.active);
 		for(int i=0;i<impactRigidbodys.Count;i++){
 			impactRigidbodys[i].AddForce(Vector3.up * ComputerForce(impactRigidbodys[i]),ForceMode.Acceleration);
 		}

@@ -406,6 +406,26 @@ public class PlayJobTests
 		Assert.Contains(Object.FindObjectsOfType(typeof(UILabel)), l => ((UILabel)l).text == "SCORE: 40");
 		// The challenge pays 300 (other coins may come in meanwhile).
 		Assert.True(GameData.Instance().permanentData.coinNum - coins >= 300);
+
+		// The tongue drags the bomb into the air stream, and the missile ejector blows it up there: the stream
+		// goes on without it.
+		GameInstance.Instance().BackpackMgr.GetWeaponById(5).Obtained();
+		world.OnBag();
+		BackpackPanelManager backpack = GameInstance.Instance().BackpackPanelMgr;
+		backpack.GetWeaponItem(5).equipBtn.OnClick();
+		backpack.IOnBack();
+		Boot.Until(() => !backpack.IsShowing && !GameInstance.Instance().IsPause(), 100);
+		BombController bomb = Object.FindObjectOfType<BombController>();
+		Boot.WalkUpTo(bomb.transform);
+		world.OnTongue();
+		EngineHost.Frames(40);
+		Boot.WalkUpTo(Object.FindObjectOfType<AirConditionController>().transform);
+		world.OnTongue();
+		EngineHost.Frames(30);
+		Boot.WalkUpTo(bomb.transform);
+		world.OnPower();
+		Boot.Until(() => bomb == null, 60);
+		EngineHost.Frames(5);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
 
