@@ -43,7 +43,7 @@ public class Mangonel : MonoBehaviour {
         if (effectGOs.Count == 0) return;
         if (pAnimation.isPlaying) return;
         for (int i = 0; i < effectGOs.Count; ++i) {
-            if (effectGOs[i] == null) return;
+            if (effectGOs[i] == null) continue;
             if (effectGOs[i].name == "Bull") {
                 BullPlayerController bpC = effectGOs[i].gameObject.GetComponent<BullPlayerController>();
                 bpC._OpenRagdoll();
