@@ -812,7 +812,7 @@ public class BullPlayerController : IInteract
                 }
                 else if (isStatic(collision))
                 {
-
+                    groundVelocity = Vector3.zero;
                 }
                 else
                 {
@@ -1747,6 +1747,8 @@ public class BullPlayerController : IInteract
         sJ.connectedBody = tongueTarget.rigidbody;
 
         SetJointForce(sJ, 0.1f, 0.1f);
+
+        tongueTargetOj_OldLayer = tongueTarget.layer;
 
         if (!isRagdoll)
         {
@@ -2741,7 +2743,6 @@ public class BullPlayerController : IInteract
 
         transform.position = initPot;
         transform.rotation = Quaternion.Euler(initRotate);
-        transform.rotation = Quaternion.identity;
 
         runningData.Init();
     }
