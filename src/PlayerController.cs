@@ -264,8 +264,8 @@ public class PlayerController : MonoBehaviour {
 	void OnTriggerEnter (Collider other) {
 		if(other.name == "prop") {
 			animal.GetRandomProp();
-			other.gameObject.SetActiveRecursively(false);
 			animal.worldController.GetPropManager().AddCubeBreak(other.gameObject.collider.bounds.center);
+			other.gameObject.SetActiveRecursively(false);
 		}
 
 		if(other.name == "Sludge") {
