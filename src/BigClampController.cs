@@ -475,9 +475,9 @@ public class BigClampController : WeaponController
     {
         dir = target.collider.bounds.center - targetRigidbody.transform.position;
 
-        dir.Normalize();
-
         factor = Mathf.Clamp(0, 1 - (dir.magnitude / radius), 1);
+
+        dir.Normalize();
 
         strength *= factor;
 
