@@ -55,7 +55,7 @@ public class BasketballFrame : MonoBehaviour {
 			Vector3 posInHoop = hoopTf.InverseTransformPoint(pot);
 			
 			float r2 = posInHoop.x*posInHoop.x+posInHoop.z*posInHoop.z;
-			if(r2<=hoopRaduis){
+			if(r2<=hoopRaduis*hoopRaduis){
 				OnPlaneState state = GetState(pot);
 				if(ball.State == OnPlaneState.FROANT && state == OnPlaneState.BACK){
 					OnGoal();
