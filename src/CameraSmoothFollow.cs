@@ -95,12 +95,12 @@ public class CameraSmoothFollow : MonoBehaviour {
 	}
 	void Start ()
 	{
-		// target must be assigned before Start; GetCenterPot then seeds deltaPot for the first
-		// frames.
+		// target must be assigned before Start; with a targetCenter, GetCenterPot then seeds deltaPot
+		// for the first frames.
 		bullPC = target.gameObject.GetComponent<BullPlayerController>();
 		ComputerViewRaduis();
 		Init();
-        GetCenterPot();
+        if (targetCenter != null) GetCenterPot();
 	}
 	
 	void LateUpdate ()
@@ -124,8 +124,9 @@ public class CameraSmoothFollow : MonoBehaviour {
 	private void RotateTargetToCameraDir()
 	{
 		float v = Mathf.Clamp(Time.deltaTime,0f,0.05f);
-		// The turn is 0.3 × angle × deltaTime, with deltaTime capped at 0.05, so even a long frame
-		// turns at most 0.015 of the angle; 90 at the cap gives 1.35.
+		// The angle is in degrees and the turn in radians, so a frame turns 0.3 × deltaTime × 57.3 of
+		// the angle (0.57 at 30 fps, at most 0.86 with deltaTime capped at 0.05): the player keeps to
+		// the camera heading without overshooting it.
 		target.transform.RotateAroundLocal(Vector3.up,rotationAngle*0.3f*v);
 	}
 	/// <summary>
