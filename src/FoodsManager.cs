@@ -60,6 +60,7 @@ public class FoodsManager : MonoBehaviour {
     void AddFood(FoodController fC, FoodPot fP) {
         fC.Added(this, fP);
         curFoodNum += 1;
+        foodsNum[fC.Id] += 1;
     }
 
 
@@ -67,6 +68,7 @@ public class FoodsManager : MonoBehaviour {
         ResourceMgr.Instance().m_FoodController_Pools[fC.Id].Free(fC);
         FreeFoodPot(fp);
         curFoodNum -= 1;
+        foodsNum[fC.Id] -= 1;
     }
 
     void RefreshFood() {
@@ -77,6 +79,8 @@ public class FoodsManager : MonoBehaviour {
             FoodPot fP = GetRandomFoodPot();
             if (fP != null) {
                 AddFood(fC, fP);
+            } else {
+                ResourceMgr.Instance().m_FoodController_Pools[fC.Id].Free(fC);
             }
         }
     }

@@ -37,6 +37,7 @@ public class MattressController : MonoBehaviour {
     }
 
     void OnTriggerExit(Collider other) {
+        if (other.rigidbody == null) return;
         triggerRigidbodys.Remove(other.rigidbody);
     }
 
