@@ -56,10 +56,10 @@ public class ObstacleRegion {
             this.extendPots[i].Set(extendPots[i].x, extendPots[i].z);
             fastRectanglePots[i].Set(rectanglePots[i].x, rectanglePots[i].z);
         }
-        float dst01 = Vector2.Distance(pots[0], pots[1]);
-        float dst12 = Vector2.Distance(pots[1], pots[2]);
-        float dst23 = Vector2.Distance(pots[2], pots[3]);
-        float dst30 = Vector2.Distance(pots[3], pots[0]);
+        float dst01 = Vector2.Distance(this.pots[0], this.pots[1]);
+        float dst12 = Vector2.Distance(this.pots[1], this.pots[2]);
+        float dst23 = Vector2.Distance(this.pots[2], this.pots[3]);
+        float dst30 = Vector2.Distance(this.pots[3], this.pots[0]);
 
         state[1][1] = 0;
         state[1][2] = dst01;
@@ -192,7 +192,7 @@ public class ObstacleRegion {
             if (tmp_prev >= startPrev) {
                 pathId[pathId.Length - l - 1] = tmp_prev;	
                 if(tmp_prev == -1){
-                    pre = pathId[pathId.Length-l];	
+                    if(l > 0) pre = pathId[pathId.Length-l];	
                     break;
                 }
             }
