@@ -32,7 +32,7 @@ public class PropManager:MonoBehaviour
 			int regionNo = Navigation.GetInLineRegionNo(propGroups[i].transform.position);
 			Transform[] tfs = propGroups[i].GetComponentsInChildren<Transform>();
 			// A group may hold at most four prop children; a fifth would index past this array,
-			// and with fewer the tail entries stay null.
+			// and with fewer it is cut down to the boxes found.
 			Transform[] pots = new Transform[4];
 			int context = 0;
 			for(int j = 0; j < tfs.Length; ++j)
@@ -40,6 +40,7 @@ public class PropManager:MonoBehaviour
 				if (tfs[j].name == "prop")
 					pots[context ++] = tfs[j];
 			}
+			System.Array.Resize(ref pots, context);
 			
 			// Hashtable.Add throws on a key already present, so no two groups may share a track
 			// region.
@@ -148,7 +149,7 @@ public class PropManager:MonoBehaviour
 				groups.Add(tfs[i].gameObject);
 		}
 		
-		int propNum = props.Count;
+		int propNum = editor_props.Count;
 		if(propNum % 4 != 0)
 		{
 			Debug.Log("The props num is incorrect!");
