@@ -44,7 +44,7 @@ public class Line{
     }
 
     public Vector3 GetTargetPosition(int startSectionIndex, float randomT) {
-        float t = (startSectionIndex + 1 + randomT) * 1.0f / secetionNum;
+        float t = (startSectionIndex + randomT) * 1.0f / secetionNum;
         Vector3 position = Vector3.Lerp(startPosition, endPosition, t);
         return position;
     }
