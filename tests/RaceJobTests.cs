@@ -112,4 +112,66 @@ public class RaceJobTests
 		Assert.Equal(WorldController.GameState.PERPARE, world.gameState);
 		Assert.Equal(0, EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void J34_RacersAimWithinTheirSectionDetourTheShorterWayAndSkipMissingBoxes()
+	{
+		Boot.Menu();
+		GameInstance.Instance().OnRace();
+		Boot.Until(() => Object.FindObjectOfType<WorldController>() != null, 5);
+		EngineHost.Frames(2);
+		WorldController world = Object.FindObjectOfType<WorldController>();
+		Animal bull = world.GetViewAnimal();
+		Animal cow = world.GetThreatTargets(0, bull, float.MaxValue, 360f).First(a => a.gameobject.name == "Cow");
+
+		// A racer's target on a guide line lies within the free quarter of the line that it picked.
+		Line line = Navigation.lines[0];
+		for (int i = 0; i < 8; i++)
+		{
+			NavigationInfo ni = new NavigationInfo();
+			line.GetTarget(ni, Vector3.forward, cow.gameobject.transform);
+			float t = Vector3.Dot(ni.targetPosition - line.startPosition, line.direction) / line.length;
+			Assert.InRange(t, ni.curSelectSectionIndex * 0.25f - 0.001f, (ni.curSelectSectionIndex + 1) * 0.25f + 0.001f);
+		}
+
+		// An obstacle on the ground, 2 wide (x) and 10 long (z): from east of it to west of its south end, the way
+		// round its south-east corner is the shorter one.
+		GameObject ground = GameObject.Find("World/road_ground");
+		System.Func<float, float, float, float, ObstacleRegion> region = (x, z, hx, hz) =>
+		{
+			ObstacleRegion r = new ObstacleRegion(new GameObject("Box"), false);
+			System.Func<float, Vector3[]> corners = e => new[] { new Vector3(x + hx + e, 0, z + hz + e), new Vector3(x + hx + e, 0, z - hz - e),
+				new Vector3(x - hx - e, 0, z - hz - e), new Vector3(x - hx - e, 0, z + hz + e) };
+			Vector3[] extend = corners(1f);
+			r.SetPots(corners(0f), extend, new[] { extend[2], extend[1], extend[0], extend[3] });
+			r.ground = ground;
+			return r;
+		};
+		Vector3 mid = Vector3.zero;
+		region(0f, 0f, 1f, 5f).GetBestPot(new Vector3(3, 0, 1), new Vector3(-3, 0, -4), ref mid);
+		Assert.Equal(new Vector3(2, 0, -6), mid);
+
+		// A box hemmed in on all four corners by others offers no way round: the racer keeps its point.
+		ObstacleRegion hemmed = region(0f, 0f, 1f, 1f);
+		var ors = new System.Collections.Generic.List<ObstacleRegion> { hemmed, region(2f, 2f, 0.5f, 0.5f), region(2f, -2f, 0.5f, 0.5f), region(-2f, -2f, 0.5f, 0.5f), region(-2f, 2f, 0.5f, 0.5f) };
+		hemmed.UpdateValidate(ors);
+		mid = Vector3.one;
+		hemmed.GetBestPot(new Vector3(5, 0, 0.5f), new Vector3(-5, 0, -0.5f), ref mid);
+		Assert.Equal(Vector3.one, mid);
+
+		// A group of three prop boxes, all taken: an AI racer looking there finds none.
+		GameObject props = new GameObject("Props");
+		GameObject group = new GameObject("Group");
+		group.transform.parent = props.transform;
+		group.transform.position = new Vector3(0, 500, 150);
+		for (int i = 0; i < 3; i++)
+			new GameObject("prop").transform.parent = group.transform;
+		PropManager manager = props.AddComponent<PropManager>();
+		EngineHost.Frame();
+		foreach (Transform box in group.transform)
+			box.gameObject.SetActive(false);
+		Vector3 pot = Vector3.zero;
+		Assert.False(manager.GetGoodPropPosition(cow, Navigation.GetInLineRegionNo(group.transform.position), 30f, Vector3.forward, ref pot));
+		Assert.Equal(0, EngineHost.Exceptions);
+	}
 }
