@@ -1,5 +1,5 @@
 /*
- * Rake trap: StartAnimation plays the rakeup clip once and adds an event at 0.5 s that calls
+ * Rake trap: StartAnimation plays the rakeup clip once and adds an event at 0.5 s (once per clip) that calls
  * OnAnimationEnd. OnAnimationEnd faints the animal unless it was unbeatable when the rake was
  * triggered, removes the trap's obstacle region from navigation and destroys the parent object.
  */
@@ -14,6 +14,9 @@ public class Rake : MonoBehaviour {
 	private bool vailidate = true;
 	
 	private bool effect = true;
+	
+	// The clip is shared by every rake, so its event is added once.
+	private static AnimationClip eventClip;
 	
 	void Start () {
 	
@@ -63,6 +66,9 @@ public class Rake : MonoBehaviour {
 	
 	public void AddEvent()
 	{
+		if(rakeUP.clip == eventClip)
+			return;
+		eventClip = rakeUP.clip;
         AnimationEvent ae = new AnimationEvent();
         ae.functionName = "OnAnimationEnd";
         ae.time = 0.5f;
