@@ -6,6 +6,8 @@ public class AIMoveController : MonoBehaviour {
 	private Transform character;
 	private int nextPatrolPoint;
 	private int patrolDirection = 1;
+	private int nextEscapePoint;
+	private int escapeDirection = 1;
     public float patrolPointRadius = 0.5f;
 	public PatrolRoute patrolRoute;
     public PatrolRoute escapeRoute;
@@ -68,24 +70,24 @@ public class AIMoveController : MonoBehaviour {
 	}
 
 	void UpdateEscape() {
-		if (patrolRoute == null || patrolRoute.patrolPoints.Count == 0) return;
+		if (escapeRoute == null || escapeRoute.patrolPoints.Count == 0) return;
 		
-		Vector3 dir = patrolRoute.patrolPoints[nextPatrolPoint].position - character.position;
+		Vector3 dir = escapeRoute.patrolPoints[nextEscapePoint].position - character.position;
 		dir.y = 0;
 		if (dir.sqrMagnitude < (patrolPointRadius *patrolPointRadius))
 		{
-			nextPatrolPoint += patrolDirection;
-			if (nextPatrolPoint < 0) {
-				nextPatrolPoint = 1;
-				patrolDirection = 1;
+			nextEscapePoint += escapeDirection;
+			if (nextEscapePoint < 0) {
+				nextEscapePoint = 1;
+				escapeDirection = 1;
 			}
-			if (nextPatrolPoint >= patrolRoute.patrolPoints.Count)
+			if (nextEscapePoint >= escapeRoute.patrolPoints.Count)
 			{
-				if (patrolRoute.pingPong) {
-					patrolDirection = -1;
-					nextPatrolPoint = patrolRoute.patrolPoints.Count - 2;
+				if (escapeRoute.pingPong) {
+					escapeDirection = -1;
+					nextEscapePoint = escapeRoute.patrolPoints.Count - 2;
 				} else {
-					nextPatrolPoint = 0;
+					nextEscapePoint = 0;
 				}
 			}
 		}
@@ -110,6 +112,8 @@ public class AIMoveController : MonoBehaviour {
 
 	public void StartEscape() {
 		isEscape = true;
+		nextEscapePoint = escapeRoute.GetClosestPatrolPoint (transform.position);
+		escapeDirection = 1;
 		motor.OnStart ();
 		motor.SetRunning ();
 	}

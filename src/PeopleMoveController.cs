@@ -54,6 +54,7 @@ public class PeopleMoveController : MonoBehaviour {
         this.route = route;
         this.isPingPong = isPingPong;
         this.isPatrol = isPatrol;
+        direction = 1;
        
         SetMotorSpeed(moveType);
         nextPoint = GetClosestPoint(this.route, character.transform.position);

@@ -102,4 +102,54 @@ public class AiTests
 		machine.Update();
 		Assert.True(bull.IsWalk());
 	}
+
+	[Fact]
+	public void WalkersFleeAlongTheEscapeRouteAndStartANewRouteForward()
+	{
+		EngineHost.Reset();
+		System.Func<string, Vector3[], PatrolRoute> route = (name, points) =>
+		{
+			PatrolRoute r = new GameObject(name).AddComponent<PatrolRoute>();
+			foreach (Vector3 p in points)
+			{
+				GameObject point = new GameObject("P");
+				point.transform.position = p;
+				r.patrolPoints.Add(point.transform);
+			}
+			return r;
+		};
+		System.Func<GameObject> walker = () =>
+		{
+			GameObject go = new GameObject("Walker");
+			go.SetActive(false);
+			go.transform.parent = new GameObject("Region").transform;
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			go.AddComponent<AIMotor>();
+			return go;
+		};
+
+		// Escaping, the character runs for the escape route's nearest point (west), not along its patrol (north).
+		GameObject fleeing = walker();
+		AIMoveController move = fleeing.AddComponent<AIMoveController>();
+		move.motor = fleeing.GetComponent<AIMotor>();
+		move.patrolRoute = route("Patrol", new[] { new Vector3(0, 0, 10), new Vector3(10, 0, 10) });
+		move.escapeRoute = route("Escape", new[] { new Vector3(-10, 0, 0), new Vector3(-20, 0, 0) });
+		fleeing.SetActive(true);
+		move.StartEscape();
+		EngineHost.Frame();
+		Assert.Equal(new Vector3(-1, 0, 0), move.motor.movementDirection);
+
+		// A walker that turned back at the end of a ping-pong route walks a new route forward from its nearest point.
+		GameObject person = walker();
+		PeopleMoveController people = person.AddComponent<PeopleMoveController>();
+		people.motor = person.GetComponent<AIMotor>();
+		person.SetActive(true);
+		person.transform.position = new Vector3(20, 0, 0);
+		people.StartMove(new System.Collections.Generic.List<Vector3> { Vector3.zero, new Vector3(10, 0, 0), new Vector3(20, 0, 0) }, true, true, MoveType.WALK);
+		EngineHost.Frame();
+		person.transform.position = new Vector3(10, 0, 10);
+		people.StartMove(new System.Collections.Generic.List<Vector3> { new Vector3(0, 0, 10), new Vector3(10, 0, 10), new Vector3(20, 0, 10) }, false, false, MoveType.RUN);
+		EngineHost.Frames(2);
+		Assert.Equal(new Vector3(1, 0, 0), people.motor.movementDirection);
+	}
 }
