@@ -489,6 +489,10 @@ public class Animal : BaseGameEntity
 		} else {
 			motorWalkingSnappyness = propertyData.walkingSnappyness;
 		}
+		if (isHurt) {
+			motorWalkingSpeed /= 1.5f;
+			motorWalkingSnappyness /= 1.5f;
+		}
 	}
 
 	public override void Update()
@@ -1029,7 +1033,7 @@ public class Animal : BaseGameEntity
 			}
 			jumpTimes = 0;
 		}
-		else 
+		else if (!IsFaint())
 		{
 			bAnimationState = BaseAnimationState.JUMP;
 		}
@@ -1743,7 +1747,7 @@ public class Animal : BaseGameEntity
 			motor.SetVelocityZeroOnAxis(true, true, true);
             rigibody.AddForce(dir * 5f, ForceMode.Impulse);
 
-            OnHurt(attack);
+            OnHurt(other.attack);
         }
 		AddEffect(attackedEffect_GameObject, new Vector3(0.0f, 0.8062859f, 0f));
     }
