@@ -159,7 +159,7 @@ public class EnemyAI : BaseAI {
     }
     public override void Attack_Excute()
     {
-        if (attackTime + eC.pAnimation[aniName.attack].length < Time.time)
+        if (attackTime + eC.pAnimation[eC.IsRemoteAttack() ? aniName.magicAttack : aniName.attack].length < Time.time)
         {
             stateMachine.ChangeState(BaseAI.g_IdleState);
         }

@@ -138,7 +138,7 @@ public class Missile:MonoBehaviour
 	// gennerate the next postion according the current point progress.
 	private void GetNextPosition(Line line)
 	{
-		nextPosition = line.GetTargetPosition(Random.Range(0, 1));
+		nextPosition = line.GetTargetPosition(Random.Range(0f, 1f));
 		nextPosition.y = center.y;
 		
 	}

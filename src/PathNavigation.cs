@@ -55,9 +55,9 @@ public class PathNavigation : MonoBehaviour {
 		Vector3 p0=new Vector3(2.946887f,0,3.35527f);
 		Vector3 p1=new Vector3(-2.614173f,0,4.846013f);
         Vector3 pos=new Vector3(0f,0,0);
-        // Only when index is above 1 does the new line start at the previous line's local
-        // position, so index 3 copies pathLines[2]. Index 0 or 1 starts at the local origin.
-        if (lineCount!=0&&index>1)
+        // Only when index is above 0 does the new line start at the previous line's local
+        // position, so index 3 copies pathLines[2]. Index 0 starts at the local origin.
+        if (lineCount!=0&&index>0)
         {
             pos = pathLines[index - 1].transform.localPosition;
         }
