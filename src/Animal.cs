@@ -1764,7 +1764,7 @@ public class Animal : BaseGameEntity
 		if (!isUnbeatable)
 		{
 			ChangeBaseAnimationState(BaseAnimationState.BLOWUP);
-			OnHurt(GetCollideDamage());
+			OnHurt(sourceAnimal.GetCollideDamage());
 		}
 		AddEffect(bonkEffect_GameObject, new Vector3(0.0f, 1.08225f, -0.8242836f));
 		return false;
@@ -1781,7 +1781,7 @@ public class Animal : BaseGameEntity
 			if (!isUnbeatable)
 			{
 				ChangeBaseAnimationState(BaseAnimationState.BLOWUP);
-				OnHurt(GetMissileDamage());
+				OnHurt(sourceAnimal.GetMissileDamage());
 			}
 			AddEffect(bonkEffect_GameObject, new Vector3(0.0f, 1.08225f, -0.8242836f));
 		}
