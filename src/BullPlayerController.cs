@@ -2742,6 +2742,7 @@ public class BullPlayerController : IInteract
         CloseRagdoll();
 
         transform.position = initPot;
+        transform.rotation = Quaternion.identity;
         transform.rotation = Quaternion.Euler(initRotate);
 
         runningData.Init(this);
