@@ -78,8 +78,6 @@ static class Boot
 		EngineHost.Frames(2);
 	}
 
-	// The bull walks up to the thing, as the host's goto puts it: beside it, facing it; the engine then reports
-	// the contact.
 	// Endless mode entered from the menu on a saved game: level lv, its challenge taskId with num done, the
 	// bull as a save keeps it (scale one).
 	public static void SavedEndless(int lv, int taskId, int num)
@@ -93,6 +91,8 @@ static class Boot
 		EnterEndless();
 	}
 
+	// The bull walks up to the thing, as the host's goto puts it: beside it, facing it; the engine then reports
+	// the contact.
 	public static void WalkUpTo(Transform thing)
 	{
 		BullPlayerController bull = SimulatorWorldController.instance.BPC;
