@@ -216,7 +216,7 @@ public class Achivement
 		}
 		// For example, 30 of a 50 target gives 0.6. The ratio goes above 1 when the count has
 		// passed the target.
-		return (float)CurNum / (float)NextUnlockNum;
+		return (float)CurNum / NextUnlockNum;
 	}
 	public string GetPercentStr()
 	{

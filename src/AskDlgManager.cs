@@ -96,7 +96,7 @@ public class AskDlgManager : MonoBehaviour {
 		
 		GameInstance.Instance().Pause();
 		
-		uiPlayTween.tweenGroup = (int)0;
+		uiPlayTween.tweenGroup = 0;
 		uiPlayTween.Play(true);
 		
 		M3DUtil.SetItemVisible(OKBtn, !ask, true);
@@ -109,7 +109,7 @@ public class AskDlgManager : MonoBehaviour {
 	
 	private void Close(){
 		if (isCloseAnimation) {
-			uiPlayTween.tweenGroup = (int)1;
+			uiPlayTween.tweenGroup = 1;
 			uiPlayTween.Play(true);
 		} else {
 			isShowing = false;

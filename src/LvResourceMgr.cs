@@ -145,7 +145,7 @@ public class LvResourceMgr
 		EnemyController eC = enemy.GetComponentInChildren<EnemyController>();
 		Transform headTf = eC.headTf;
 		if(headTf!=null){
-			int texCode = Mathf.Clamp((int)(lv/10),0,2); // 三种头
+			int texCode = Mathf.Clamp(lv/10,0,2); // 三种头
 			if(id==GetIdByName(Boss0)){ // boss
 				texCode = 3;
 			}
