@@ -396,8 +396,7 @@ public class AchivementManager
 		}
 		// Runs for every visitId, so a call with addNum 0 simply re-checks the unlock against the
 		// current count.
-		bool flag = ach.CheckNewUnlock();
-		return flag;
+		return ach.CheckNewUnlock();
 	}
 	public bool HaveRewardAchItem()
 	{

@@ -91,8 +91,7 @@ public class CTaskPanelManager : MonoBehaviour {
 	
 	private string GetDefense_BaseDsp(string dsp){
 		string curNum = " " + SimulatorWorldController.instance.barnController.GetKillEnemyNum() + "/3";
-		string replaceDsp = dsp.Replace("Kill aliens", "Kill aliens" + "[99ff00]" + curNum + "[-]");
-		return replaceDsp;
+		return dsp.Replace("Kill aliens", "Kill aliens" + "[99ff00]" + curNum + "[-]");
 	}
 	
 	public void StartMove_Hide()

@@ -159,8 +159,7 @@ public class DailyBonusPanelManager : AnimationPanel {
 		data.startScale = Vector3.one * 0.5f;
 		data.endScale = Vector3.one * 1.5f;
 		data.type = DynamicEffectType.BOX;
-		int internalType = internalId;
-		switch(internalType){
+		switch(internalId){
 		case 200:
 			data.internalType = DynamicEffectType.HAMBURGER;
 			GameData.Instance().permanentData.hamburger += internalNum;

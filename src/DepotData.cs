@@ -250,9 +250,7 @@ public class DepotData_Role
 		
 		float needExp = BullPlayerData.GetData(lv).m_Exp;
 		
-		float progress = Mathf.Clamp(exp/needExp,0f,1f);
-		
-		return progress;
+		return Mathf.Clamp(exp/needExp,0f,1f);
 	}
 }
 
@@ -464,9 +462,7 @@ public class RWData
 	
 	public string ToJsonString()
 	{
-		string jsons = LitJson.JsonMapper.ToJson(this);
-		
-		return jsons;
+		return LitJson.JsonMapper.ToJson(this);
 	}
 	
 	public void Save(string prefsKey)

@@ -287,8 +287,7 @@ public class LvResourceMgr
 
 			lv_Object_Prefab[id] = Resources.Load("LvObjects/" + GetLvObjectsData(id).m_Name) as GameObject;
 		}
-		GameObject obj = Object.Instantiate(lv_Object_Prefab[id]) as GameObject;
-		return obj;
+		return Object.Instantiate(lv_Object_Prefab[id]) as GameObject;
 	}
 	#endregion
 }
