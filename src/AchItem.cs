@@ -91,11 +91,11 @@ public class AchItem : MonoBehaviour {
 				bool isRandomReward = ach.RewardBox;
 				int rewardId = ach.RewardId;
 				switch(rewardId){
-				case 101:
+				case GameData.COIN_ID:
 						gem.spriteName = "gold";
 						gem_Mid.spriteName = "gold";
 						break;
-				case 100:
+				case GameData.GEM_ID:
 						gem.spriteName = "gem";
 						gem_Mid.spriteName = "gem";
 						break;
@@ -119,7 +119,7 @@ public class AchItem : MonoBehaviour {
 		/// 更新UI星级
 		/// </summary>
 		void UpdateUI_Stars(){
-				for (int i=0; i<3; i++) {
+				for (int i=0; i<AchivementManager.LV_NUM; i++) {
 						bool b = false;
 						
 						if (ach.Lv > i) {
@@ -240,12 +240,12 @@ public class AchItem : MonoBehaviour {
 				dbData.type = DynamicEffectType.BOX;
 				
 				switch(ach.RewardInternalId){
-				case 101:
+				case GameData.COIN_ID:
 						dbData.internalType = DynamicEffectType.COIN;
 						//增加金币
 						GameData.Instance().permanentData.AddCoinNum(ach.RewardInternalNum);
 						break;
-				case 100:
+				case GameData.GEM_ID:
 						dbData.internalType = DynamicEffectType.GEM;
 						//增加宝石
 						GameData.Instance().permanentData.AddGemNum(ach.RewardInternalNum);
@@ -273,10 +273,10 @@ public class AchItem : MonoBehaviour {
 				int rewardId = ach.RewardId;
 				
 				switch (rewardId) {
-				case 101:
+				case GameData.COIN_ID:
 						RewardCoin ();
 						break;
-				case 100:
+				case GameData.GEM_ID:
 						RewardGem ();
 						break;
 				}

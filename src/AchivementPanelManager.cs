@@ -41,17 +41,17 @@ public class AchivementPanelManager : ScrollAnimationPanel {
 		}
 
 		public void UpdateUI_AchItem_CoinAndGem(){
-				m_achItem[18].UpdateUI(achManager.achs[18], this);
-				m_achItem[13].UpdateUI(achManager.achs[13], this);
+				m_achItem[AchVisitId.GEM_NUM].UpdateUI(achManager.achs[AchVisitId.GEM_NUM], this);
+				m_achItem[AchVisitId.COIN_NUM].UpdateUI(achManager.achs[AchVisitId.COIN_NUM], this);
 		}
 
 		public void InitAch(AchivementManager achMgr, GameObject achItem_Prefab){
 				
 				achManager = achMgr;
 		
-				m_achItem = new AchItem[20];
+				m_achItem = new AchItem[AchivementManager.NUM];
 				
-				for(int i=0; i<20; i++){
+				for(int i=0; i<AchivementManager.NUM; i++){
 						
 						GameObject obj = Instantiate(achItem_Prefab) as GameObject;
 						obj.SetActiveRecursively(false);

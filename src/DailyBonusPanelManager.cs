@@ -160,11 +160,11 @@ public class DailyBonusPanelManager : AnimationPanel {
 		data.endScale = Vector3.one * 1.5f;
 		data.type = DynamicEffectType.BOX;
 		switch(internalId){
-		case 200:
+		case GameData.HUMBARG_ID:
 			data.internalType = DynamicEffectType.HAMBURGER;
 			GameData.Instance().permanentData.hamburger += internalNum;
 			break;
-		case 100:
+		case GameData.GEM_ID:
 			data.internalType = DynamicEffectType.GEM;
 			GameData.Instance().permanentData.AddGemNum(internalNum);
 			break;

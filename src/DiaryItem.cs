@@ -138,7 +138,7 @@ public class DiaryItem : MonoBehaviour {
 			return "question_mark";
 		}
 		
-		if (partId == 100)
+		if (partId == GameData.GEM_ID)
 		{
 			return "gem_icon";
 		}

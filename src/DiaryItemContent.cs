@@ -122,7 +122,7 @@ public class DiaryItemContent : MonoBehaviour {
 			return "question_mark";
 		}
 		
-		if (partId == 100)
+		if (partId == GameData.GEM_ID)
 		{
 			return "gem_icon";
 		}

@@ -200,7 +200,7 @@ public class EndlessResultManagerPanel : MonoBehaviour {
 	
 	private string GetBoundsIconName(int partId)
 	{
-		if (partId == 100)
+		if (partId == GameData.GEM_ID)
 		{
 			return "gem_icon";
 		}

@@ -54,8 +54,8 @@ public class EquipData
 		{
 			for (int j = 0; j < EQUIPNUM; j++)
 			{
-				// The literal 4 equals EQUIPNUM, so type 2 paired with base 3 gets id 11.
-				int id = i * 4 + j;
+				// Type 2 paired with base 3 gets id 11.
+				int id = i * EQUIPNUM + j;
 				EquipData item = new EquipData();
 				item.id = id;
 				item.typeId = i;

@@ -16,7 +16,7 @@ public class LimitedTimePanelManager : AnimationPanel
 	/// itemIds and itemNums are parallel arrays; the switch in OnBuy and GetBoundsIconName both map
 	/// these ids to items.
 	/// </summary>
-	private int[] itemIds = new int[]{101,302,200};
+	private int[] itemIds = new int[]{GameData.COIN_ID,GameData.WEAPON_ID + GameData.LIMITED_WEAPON_ID,GameData.HUMBARG_ID};
 	private int[] itemNums = new int[]{20000,1,30};
 	private int price = 400;
 	
@@ -72,13 +72,13 @@ public class LimitedTimePanelManager : AnimationPanel
 			
 			switch(itemIds[i])
 			{
-			case 100: GameData.Instance().permanentData.AddGemNum(itemNums[i]); break;
-			case 101: GameData.Instance().permanentData.AddCoinNum(itemNums[i]); break;
-			case 200: GameData.Instance().permanentData.hamburger += itemNums[i]; break;
-			case 302: 
+			case GameData.GEM_ID: GameData.Instance().permanentData.AddGemNum(itemNums[i]); break;
+			case GameData.COIN_ID: GameData.Instance().permanentData.AddCoinNum(itemNums[i]); break;
+			case GameData.HUMBARG_ID: GameData.Instance().permanentData.hamburger += itemNums[i]; break;
+			case GameData.WEAPON_ID + GameData.LIMITED_WEAPON_ID: 
 				// Weapon 2 is both unlocked and equipped.
-				GameInstance.Instance().BackpackMgr.GetWeaponById(2).Obtained();
-				GameData.Instance().depotData.equipedWeaponId = 2; break;
+				GameInstance.Instance().BackpackMgr.GetWeaponById(GameData.LIMITED_WEAPON_ID).Obtained();
+				GameData.Instance().depotData.equipedWeaponId = GameData.LIMITED_WEAPON_ID; break;
 			}
 		}
 		
@@ -101,10 +101,10 @@ public class LimitedTimePanelManager : AnimationPanel
 	
 	private string GetBoundsIconName(int itemId)
 	{
-		if(itemId == 100){return "gem_icon";}
-		if(itemId == 101){return "Coins_icon";}
-		if(itemId == 200){return "humberger_icon";}
-		if(itemId == 302){return "weapon_icon" + 2;}
+		if(itemId == GameData.GEM_ID){return "gem_icon";}
+		if(itemId == GameData.COIN_ID){return "Coins_icon";}
+		if(itemId == GameData.HUMBARG_ID){return "humberger_icon";}
+		if(itemId == GameData.WEAPON_ID + GameData.LIMITED_WEAPON_ID){return "weapon_icon" + GameData.LIMITED_WEAPON_ID;}
 		return string.Empty;
 	}
 	
