@@ -120,19 +120,19 @@ public class AchItem : MonoBehaviour {
 		/// </summary>
 		void UpdateUI_Stars(){
 				for (int i=0; i<AchivementManager.LV_NUM; i++) {
-						bool b = false;
+						bool showStar = false;
 						
 						if (ach.Lv > i) {
-								b = true;
+								showStar = true;
 						} else {
-								b = (ach.IsRewarded && ach.IsUnlock) ? true : false;
+								showStar = (ach.IsRewarded && ach.IsUnlock) ? true : false;
 						}
 						//播放星星出现动画
-						if(b && !stars[i].gameObject.active){
+						if(showStar && !stars[i].gameObject.active){
 								stars[i].gameObject.GetComponent<TweenScale>().PlayForward();
 						}
 						
-						SetItemVisible (stars [i], b, false);
+						SetItemVisible (stars [i], showStar, false);
 				}
 		}
 

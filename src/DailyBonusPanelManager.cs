@@ -91,8 +91,8 @@ public class DailyBonusPanelManager : AnimationPanel {
 			}
 			
 			if (id == 2) {
-				int gemNum2 = bonusNums[id];				
-				RewardGem(gemNum2, gemTf.position);
+				int gemNum = bonusNums[id];				
+				RewardGem(gemNum, gemTf.position);
 			} else {
 				int coinNum = bonusNums[id];
 				RewardCoin(coinNum, uiPosition);

@@ -11,9 +11,9 @@ public class DiaryPanelManager : ScrollAnimationPanel
 	// Use this for initialization
 	void Start ()
 	{
-		Vector3 tf = uIGrid.transform.localPosition;
-		tf.x = -uIGrid.cellWidth * (DeviceUtil.IsStandardScreen() ? 1 : DeviceUtil.adjustScaleX * 0.99f);
-		uIGrid.transform.localPosition = tf;
+		Vector3 pos = uIGrid.transform.localPosition;
+		pos.x = -uIGrid.cellWidth * (DeviceUtil.IsStandardScreen() ? 1 : DeviceUtil.adjustScaleX * 0.99f);
+		uIGrid.transform.localPosition = pos;
 	}	
 	
 	public override void UpdateUI()

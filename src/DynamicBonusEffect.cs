@@ -117,11 +117,11 @@ public class DynamicBonusEffect{
     {
         if(type == DynamicEffectType.BOX)
         {
-            int useItemNum = pool_Box.FreeSize();
-            return (useItemNum > GetShowNum(num, type));
+            int freeBoxNum = pool_Box.FreeSize();
+            return (freeBoxNum > GetShowNum(num, type));
         }
-        int useItemNum2 = pool.FreeSize();
-        return (useItemNum2 > GetShowNum(num, type));
+        int freeNum = pool.FreeSize();
+        return (freeNum > GetShowNum(num, type));
     }
 
     public void StartAnimation(DBData dbData)

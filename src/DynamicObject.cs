@@ -25,7 +25,7 @@ public class DynamicObject : IPoolable{
     public Vector3 endScale = Vector3.one;
     public DynamicEffectType type;
 
-    private Vector3 tmp;
+    private Vector3 pot;
     /// <summary>spawn动画结束阀值</summary>
     public float spawnOverVy = -3f;
     /// <summary>喷出动画重力</summary>
@@ -80,9 +80,9 @@ public class DynamicObject : IPoolable{
         // Gravity is applied to the velocity first and then the velocity moves the position. From
         // an upward speed of 4, the burst ends when the vertical speed falls below -3, after
         // (4+3)/10 = 0.7 s.
-        tmp = go.transform.position;
-        tmp += velocity * RealTime.deltaTime;
-        go.transform.position = tmp;
+        pot = go.transform.position;
+        pot += velocity * RealTime.deltaTime;
+        go.transform.position = pot;
         if(velocity.y < spawnOverVy)
         {
             spawnOver = true;

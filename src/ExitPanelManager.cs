@@ -88,11 +88,11 @@ public class ExitPanelManager : MonoBehaviour,IPanel
 	private void LayOut()
 	{
 		Vector3 tPot = titleWidget.transform.localPosition;
-		Vector3 tPot1 = btnWidget.transform.localPosition;
+		Vector3 bPot = btnWidget.transform.localPosition;
 		tPot.y = showAD ? title_Y_AD : title_Y_NO_AD;
-		tPot1.y = showAD ? btn_Y_AD : btn_Y_NO_AD;
+		bPot.y = showAD ? btn_Y_AD : btn_Y_NO_AD;
 		titleWidget.transform.localPosition = tPot;
-		btnWidget.transform.localPosition = tPot1;
+		btnWidget.transform.localPosition = bPot;
 	}
 	
 	//更多游戏

@@ -13,13 +13,13 @@ public class FileOperate : MonoBehaviour
     /// <summary>
     /// Holds the resource text loaded in Start, which OnGUI redraws each GUI event.
     /// </summary>
-    string r;
+    string resourceText;
     public GUISkin skin;
 
     // Use this for initialization
     void Start()
     {
-        r = ReadFromResource("Datas/TestData");
+        resourceText = ReadFromResource("Datas/TestData");
     }
 
     /// <summary>
@@ -111,6 +111,6 @@ public class FileOperate : MonoBehaviour
     void OnGUI()
     {
         //读取数据
-        GUILayout.Label(r);
+        GUILayout.Label(resourceText);
     }
 }

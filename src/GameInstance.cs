@@ -843,16 +843,16 @@ public class GameInstance{
 
 	public void ViewTarget(){
 		//决定看boss还是牛棚
-		Vector3 bossPos = SimulatorWorldController.instance.BPC.transform.position;
-		bossPos.y += 20;
+		Vector3 startPos = SimulatorWorldController.instance.BPC.transform.position;
+		startPos.y += 20;
 		
 		Vector3 barnClampPos = SimulatorWorldController.instance.barnController.transform.position;
 		//保持最大
-		if(barnClampPos.y+20 > bossPos.y){
-			bossPos.y = barnClampPos.y+20;
+		if(barnClampPos.y+20 > startPos.y){
+			startPos.y = barnClampPos.y+20;
 		}
 		
-		SimulatorWorldController.instance.lvTargetViewTracker.StartView(bossPos,barnClampPos,20);
+		SimulatorWorldController.instance.lvTargetViewTracker.StartView(startPos,barnClampPos,20);
 	}
 	
 	private void ViewTargetOver(){

@@ -238,8 +238,8 @@ public class LvResourceMgr
 		
 		foodManagers_Prefab = new GameObject[keyList.Count];
 		for(int i=0; i<keyList.Count;i++){
-			int regionId = foodManagerMap[keyList[i]];
-			foodManagers_Prefab[regionId] = Resources.Load("Food/" + keyList[i]) as GameObject;
+			int foodManagerId = foodManagerMap[keyList[i]];
+			foodManagers_Prefab[foodManagerId] = Resources.Load("Food/" + keyList[i]) as GameObject;
 		}
 	}
 	#endregion

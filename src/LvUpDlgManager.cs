@@ -61,11 +61,11 @@ public class LvUpDlgManager : MonoBehaviour
 		// Gains compare the new level with the one below, clamped to 0..59; at level 0 both sides
 		// are the same and the gains show +0.
 		int oldLv = Mathf.Clamp(newLv-1,0,59) ;
-		int dValue= BullPlayerData.GetData(newLv).m_ATK - BullPlayerData.GetData(oldLv).m_ATK;
+		int dAtk= BullPlayerData.GetData(newLv).m_ATK - BullPlayerData.GetData(oldLv).m_ATK;
 		int dHp = BullPlayerData.GetData(newLv).m_HP - BullPlayerData.GetData(oldLv).m_HP;
 		
 		dsp_Label.text = "LEVEL"+"  "+"[f3c251]"+(GameData.Instance().depotData.dataRole.lv+1)+"[-]";
-		ATK_Label.text = "+"+dValue;
+		ATK_Label.text = "+"+dAtk;
 		HP_Label.text = "+"+dHp;
 		GameInstance.Instance().Pause();
 		
