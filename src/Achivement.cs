@@ -216,7 +216,7 @@ public class Achivement
 		}
 		// For example, 30 of a 50 target gives 0.6. The ratio goes above 1 when the count has
 		// passed the target.
-		return (float)CurNum / (float)NextUnlockNum;
+		return (float)CurNum / NextUnlockNum;
 	}
 	public string GetPercentStr()
 	{
@@ -396,8 +396,7 @@ public class AchivementManager
 		}
 		// Runs for every visitId, so a call with addNum 0 simply re-checks the unlock against the
 		// current count.
-		bool flag = ach.CheckNewUnlock();
-		return flag;
+		return ach.CheckNewUnlock();
 	}
 	public bool HaveRewardAchItem()
 	{

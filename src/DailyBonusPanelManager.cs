@@ -91,8 +91,8 @@ public class DailyBonusPanelManager : AnimationPanel {
 			}
 			
 			if (id == 2) {
-				int gemNum2 = bonusNums[id];				
-				RewardGem(gemNum2, gemTf.position);
+				int gemNum = bonusNums[id];				
+				RewardGem(gemNum, gemTf.position);
 			} else {
 				int coinNum = bonusNums[id];
 				RewardCoin(coinNum, uiPosition);
@@ -159,13 +159,12 @@ public class DailyBonusPanelManager : AnimationPanel {
 		data.startScale = Vector3.one * 0.5f;
 		data.endScale = Vector3.one * 1.5f;
 		data.type = DynamicEffectType.BOX;
-		int internalType = internalId;
-		switch(internalType){
-		case 200:
+		switch(internalId){
+		case GameData.HUMBARG_ID:
 			data.internalType = DynamicEffectType.HAMBURGER;
 			GameData.Instance().permanentData.hamburger += internalNum;
 			break;
-		case 100:
+		case GameData.GEM_ID:
 			data.internalType = DynamicEffectType.GEM;
 			GameData.Instance().permanentData.AddGemNum(internalNum);
 			break;

@@ -145,7 +145,7 @@ public class LvResourceMgr
 		EnemyController eC = enemy.GetComponentInChildren<EnemyController>();
 		Transform headTf = eC.headTf;
 		if(headTf!=null){
-			int texCode = Mathf.Clamp((int)(lv/10),0,2); // 三种头
+			int texCode = Mathf.Clamp(lv/10,0,2); // 三种头
 			if(id==GetIdByName(Boss0)){ // boss
 				texCode = 3;
 			}
@@ -238,8 +238,8 @@ public class LvResourceMgr
 		
 		foodManagers_Prefab = new GameObject[keyList.Count];
 		for(int i=0; i<keyList.Count;i++){
-			int regionId = foodManagerMap[keyList[i]];
-			foodManagers_Prefab[regionId] = Resources.Load("Food/" + keyList[i]) as GameObject;
+			int foodManagerId = foodManagerMap[keyList[i]];
+			foodManagers_Prefab[foodManagerId] = Resources.Load("Food/" + keyList[i]) as GameObject;
 		}
 	}
 	#endregion
@@ -287,8 +287,7 @@ public class LvResourceMgr
 
 			lv_Object_Prefab[id] = Resources.Load("LvObjects/" + GetLvObjectsData(id).m_Name) as GameObject;
 		}
-		GameObject obj = Object.Instantiate(lv_Object_Prefab[id]) as GameObject;
-		return obj;
+		return Object.Instantiate(lv_Object_Prefab[id]) as GameObject;
 	}
 	#endregion
 }
