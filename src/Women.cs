@@ -117,7 +117,7 @@ public class Cook_State: State<Women>
 			Debug.Log("women send message to man------ cook over");
 			// Sent with zero delay, from this entity's id to receiver 0, before switching back to
 			// rest.
-			BaseWorld.messageDispatcher.DispatchMessage((double)0, women.getId (), 
+			BaseWorld.messageDispatcher.DispatchMessage(0, women.getId (), 
 				0, MStateMachine.MessageType.MSG_GOOUTOK, null);
             //休息
             women.getStateMachine().ChangeState(Women.Rest_State);
@@ -148,7 +148,7 @@ public class BoilWater_State : State<Women>
 		women.BoilWater ();
 		if(women.IsBoilWaterOver()){
 			Debug.Log("women send message to man------ boilWater over");
-			BaseWorld.messageDispatcher.DispatchMessage((double)0, women.getId (),
+			BaseWorld.messageDispatcher.DispatchMessage(0, women.getId (),
 				0, MStateMachine.MessageType.MSG_GOHOMEOK, null);
             //休息
             women.getStateMachine().ChangeState(Women.Rest_State);
