@@ -121,7 +121,7 @@ public class Terminal_Rebound : BevNodeTerminal<Animal>
 	// Execute code for the Terminal
 	protected override BevRunningStatus _DoExecute(Animal input, Animal output )
 	{
-		if (input.IsThreat ()&&input.GetThreat().HasSpecThreat(2L)) 
+		if (input.IsThreat ()&&input.GetThreat().HasSpecThreat(ThreatType.COLLIDE)) 
 		{
 			input.OnRebound();
 		}

@@ -97,13 +97,13 @@ public class Line{
      */
     public void GetTarget(NavigationInfo ni, Vector3 moveDir, Transform transform) {
         int startSecIndex = GetStartSectionIndex(moveDir);
-        startSecIndex = Random.Range(0, 4);
+        startSecIndex = Random.Range(0, secetionNum);
 
         for (int i = 0, secIndex = startSecIndex; i < secetionNum; i++) {
-            if (!occupySection[secIndex % 4]) {
-                ni.curSelectSectionIndex = secIndex % 4;
+            if (!occupySection[secIndex % secetionNum]) {
+                ni.curSelectSectionIndex = secIndex % secetionNum;
                 ni.curSelectSection_t = Random.Range(0f, 1f);
-                ni.targetPosition = GetTargetPosition(secIndex % 4, ni.curSelectSection_t);
+                ni.targetPosition = GetTargetPosition(secIndex % secetionNum, ni.curSelectSection_t);
                 ni.targetPosition.y = transform.position.y;
                 break;
             }

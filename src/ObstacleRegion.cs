@@ -43,7 +43,7 @@ public class ObstacleRegion {
         for (int i = 0; i < state.Length; i++) {
             state[i] = new float[Count];
         }
-        occupiedOR = new ObstacleRegion[4];
+        occupiedOR = new ObstacleRegion[NUM];
     }
 
     /**
@@ -307,7 +307,7 @@ public class ObstacleRegion {
      * 获得所占位置的OR的验证。
      */
     public void UpdateValidate(List<ObstacleRegion> ors) {
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < NUM; i++) {
             occupiedOR[i] = null;
         }
         ObstacleRegion or=null;
