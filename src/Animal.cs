@@ -429,8 +429,8 @@ public class Animal : BaseGameEntity
 			}
 		}
 
-		BevNode<Animal> activeNode2 = animationTree.Root.oGetActiveNode();
-		return "AN:" + (activeNode2 == null ? "null" : activeNode2.GetDebugName()) + " AS:" + bAnimationState + "\nBT:" + (isAI ? sbt : "not ai") + " lineNO=" + runningData.inLineRegionNo; 
+		BevNode<Animal> animationNode = animationTree.Root.oGetActiveNode();
+		return "AN:" + (animationNode == null ? "null" : animationNode.GetDebugName()) + " AS:" + bAnimationState + "\nBT:" + (isAI ? sbt : "not ai") + " lineNO=" + runningData.inLineRegionNo; 
     }
 
 	public void SetPlayerController(PlayerController playerController)

@@ -164,9 +164,9 @@ public class AnimalTree
 		// This variable holds an Attack_Precondition, which gates the attack branch; its children
 		// are tried in the order attack, collide, missile, UFO, rake, so a plain attack outranks
 		// using an item.
-		Attack_Precondition avoidPrecondition = new Attack_Precondition();
+		Attack_Precondition attackPrecondition = new Attack_Precondition();
 		BevNode<Animal> nd_attackSelector = BevTreeFactory<Animal>.CreatePrioritySelectorNode(nd_root, "bev_attckSelector");
-		nd_attackSelector.SetNodePrecondition(avoidPrecondition);
+		nd_attackSelector.SetNodePrecondition(attackPrecondition);
 		nd_attackSelector.AddChildNode(new Terminal_Attack(nd_attackSelector, null, "bev_attck"));
 		nd_attackSelector.AddChildNode(new Terminal_Collide(nd_attackSelector, null, "bev_collide"));
 		nd_attackSelector.AddChildNode(new Terminal_Missile(nd_attackSelector, null, "bev_Missile"));
@@ -183,12 +183,12 @@ public class AnimalTree
 		nd_movingSelector.AddChildNode( new Terminal_MoveToTarget(nd_movingSelector, null, "bev_moveToTarget"));
 		
 		
-		Avoid_Precondition avoidPrecondition2 = new Avoid_Precondition();
+		Avoid_Precondition avoidPrecondition = new Avoid_Precondition();
 		// The avoid selector is a child of the moving selector, so it is reached only through
 		// Moving_Precondition and is also gated by its own Avoid_Precondition; going round is
 		// tried before jumping over, and NotAvoid comes last.
 		BevNode<Animal> nd_avoidSelector = BevTreeFactory<Animal>.CreatePrioritySelectorNode(nd_movingSelector, "bev_avoidSelector");
-		nd_avoidSelector.SetNodePrecondition(avoidPrecondition2);
+		nd_avoidSelector.SetNodePrecondition(avoidPrecondition);
 		nd_avoidSelector.AddChildNode(new Terminal_MoveRoundToTarget(nd_avoidSelector, null, "bev_moveRoundToTarget"));
 		nd_avoidSelector.AddChildNode(new Terminal_JumpOverToTarget(nd_avoidSelector, null, "bev_jumpOverToTarget"));
 		nd_avoidSelector.AddChildNode(new Terminal_NotAvoidToTarget(nd_avoidSelector, null, "bev_notAvoidtoTarget"));

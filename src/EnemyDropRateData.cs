@@ -30,11 +30,11 @@ public class EnemyDropRateData
             EnemyDropRateData item = new EnemyDropRateData( DROP_EQUIP_NUM);
             // row[0] is skipped, so data starts on the second line. Column 0 is the id and columns
             // 1 to 14 are the rates; int.Parse and float.Parse throw on a malformed field.
-            string[] ii = row[i+1].Split(',');
-            item.id = int.Parse( ii[0]);
+            string[] cols = row[i+1].Split(',');
+            item.id = int.Parse( cols[0]);
             for( int j= 0; j < DROP_EQUIP_NUM; j++)
             {
-                item.rate[j] = float.Parse( ii[j + 1]);
+                item.rate[j] = float.Parse( cols[j + 1]);
             }
             enemyDrapRatas[i] = item;
         }

@@ -34,13 +34,13 @@ public class PropManager:MonoBehaviour
 			// A group may hold at most four prop children; a fifth would index past this array,
 			// and with fewer it is cut down to the boxes found.
 			Transform[] pots = new Transform[4];
-			int context = 0;
+			int count = 0;
 			for(int j = 0; j < tfs.Length; ++j)
 			{
 				if (tfs[j].name == "prop")
-					pots[context ++] = tfs[j];
+					pots[count ++] = tfs[j];
 			}
-			System.Array.Resize(ref pots, context);
+			System.Array.Resize(ref pots, count);
 			
 			// Hashtable.Add throws on a key already present, so no two groups may share a track
 			// region.
