@@ -176,8 +176,7 @@ public class EnemyController:HumanController {
         // IsInteract test.
         int layer = 1 << LayerMask.NameToLayer("Player") | 1 << LayerMask.NameToLayer("Enemy");
         int layerNum = ~layer;
-        bool result = !M3DUtil.IsInteract(f, t, layerNum);
-        return result;
+        return !M3DUtil.IsInteract(f, t, layerNum);
     }
 
     /// <summary>
@@ -437,8 +436,7 @@ public class EnemyController:HumanController {
         get {
             Vector3 screenPot = Camera.mainCamera.WorldToScreenPoint(ActualCenter);
             screenPot.z = 0;
-            Vector3 centerWorldPot = UICamera.mainCamera.ScreenToWorldPoint(screenPot);//在UI摄像机中的位置
-            return centerWorldPot;
+            return UICamera.mainCamera.ScreenToWorldPoint(screenPot);//在UI摄像机中的位置
         }
     }
 

@@ -45,13 +45,11 @@ public class Line{
 
     public Vector3 GetTargetPosition(int startSectionIndex, float randomT) {
         float t = (startSectionIndex + randomT) * 1.0f / secetionNum;
-        Vector3 position = Vector3.Lerp(startPosition, endPosition, t);
-        return position;
+        return Vector3.Lerp(startPosition, endPosition, t);
     }
 
     public Vector3 GetTargetPosition(float randomT) {
-        Vector3 position = Vector3.Lerp(startPosition, endPosition, randomT);
-        return position;
+        return Vector3.Lerp(startPosition, endPosition, randomT);
     }
 
     public void Update(List<ObstacleRegion> ors) {

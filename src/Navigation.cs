@@ -51,8 +51,7 @@ public class Navigation {
         float preLength = trackLenghts[nextRegionNo]+toNextNoDst;
         if(nextRegionNo == startLineIndex)
             preLength = toNextNoDst;
-        float precent = 1-(preLength)/allLength;	
-        return precent;
+        return 1-(preLength)/allLength;
     }
 
     public static void Invalidate() {

@@ -398,8 +398,7 @@ public class PlayerAIControllerNew : PlayerController {
 	
 	bool HasObstacleMonitor(Collider collider)
 	{
-		ObstacleMonitor om=collider.gameObject.GetComponent<ObstacleMonitor>();
-		return om!=null;
+		return collider.gameObject.GetComponent<ObstacleMonitor>()!=null;
 	}
 	
 	void SetTargetRay()
