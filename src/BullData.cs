@@ -23,8 +23,8 @@ public class BullData
 	{
 		string[] rows = TxtReadUtil.ReadFromFileInResources ("Datas/BullProperty");
 		
-		BullData dd = new BullData ();
-        object[] array = ParseData.ParseObjects(dd.GetType(), rows, 0, NUM);
+		BullData bullData = new BullData ();
+        object[] array = ParseData.ParseObjects(bullData.GetType(), rows, 0, NUM);
         for (int i = 0; i < NUM; i++) {
             bulldatas[i] = (BullData)array[i];
 		}

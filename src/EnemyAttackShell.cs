@@ -67,17 +67,17 @@ public class EnemyAttackShell : MonoBehaviour , IPoolable{
     {
         Vector3 start = transform.position;
         dir = targetPot - start;
-        float l1 = Mathf.Sqrt(dir.x * dir.x + dir.z * dir.z);
+        float l = Mathf.Sqrt(dir.x * dir.x + dir.z * dir.z);
         float h = dir.y;
 
-        ComputerV(l1);
-        float t = l1 / v;
+        ComputerV(l);
+        float t = l / v;
         float g = Physics.gravity.y;
-        float v1 = (h / t) - 0.5f * g * t;
+        float vy = (h / t) - 0.5f * g * t;
 
         dir.y = 0;
         dir.Normalize();
-        dir = dir * v + Vector3.up * v1;
+        dir = dir * v + Vector3.up * vy;
     }
     private void ComputDir_Line(Vector3 targetPot)
     {
