@@ -267,7 +267,7 @@ public class S_VictoryPanelManager : MonoBehaviour {
             diary.StarNum = getStarNum;//如果超过纪录（星级更多，或星级相同而分数更高），则替换
             diary.Score = score;
             diary.KillAlieNum = killAilenNum;
-            diary.TimeLeft = (int)timeLeft;
+            diary.TimeLeft = timeLeft;
             diary.Hurt = hurt;
         }
 
