@@ -153,7 +153,7 @@ public class S_VictoryPanelManager : MonoBehaviour {
 
         bg_Sprite.spriteName = bgSpriteName_Failed;
 
-        SetItemSprite(title_Sprite, failType == 0 ? titleSpriteName_Failed_Died : titleSpriteName_Failed_Timeout);//设置字体，
+        SetItemSprite(title_Sprite, failType == FAILTYPE_DIED ? titleSpriteName_Failed_Died : titleSpriteName_Failed_Timeout);//设置字体，
 
         M3DUtil.SetItemVisible(next_Sprite, false, true);
         M3DUtil.SetItemVisible(upgrade_Sprite, true, true);

@@ -285,7 +285,7 @@ public class ScoreCount
         baseScore += this.addBaseScore;
         addMagnificationScore =  num<=g_MaxSameCountNum? 1 : 0;
          magnificationScore += addMagnificationScore;
-         if (num <= 3)
+         if (num <= g_MaxSameCountNum)
          {
              elapseTime = 0f;
          }
@@ -450,7 +450,7 @@ public class ScoreCount
                 {
                     onceAddScore = 0;
                 }
-                GameInstance.Instance().AchMgr.CheckNewUnlock(0,(int)endOnceAddScore);
+                GameInstance.Instance().AchMgr.CheckNewUnlock(AchVisitId.SCORE,(int)endOnceAddScore);
                 GameInstance.Instance().TaskMgr.challengeTaskMgr.CheckTaskProgress(18, (int)endOnceAddScore);
                 GameInstance.Instance().TaskMgr.dailyTaskMgr.CheckTaskProgress(8, (int)endOnceAddScore);
 

@@ -173,7 +173,7 @@ public class Weapon
         ReloadBulleted();
         depotData_Weapon.own = true;
         
-        GameInstance.Instance().AchMgr.CheckNewUnlock(2, 1);
+        GameInstance.Instance().AchMgr.CheckNewUnlock(AchVisitId.WEAPON_NUM, 1);
         SoundManager.Instance().PlaySound2D(13, 1f);
     }
 
@@ -183,7 +183,7 @@ public class Weapon
         ReloadBulleted();
         depotData_Weapon.own = true;
 
-        GameInstance.Instance().AchMgr.CheckNewUnlock(2, 1);
+        GameInstance.Instance().AchMgr.CheckNewUnlock(AchVisitId.WEAPON_NUM, 1);
     }
 
     public void Updgrade()
@@ -291,7 +291,7 @@ public class Weapon
         // offset by the weapon id.
         Platform.FlurryLogEvent(Platform.WEAPON_0_UPGRADE + id, Level);
         Level++;
-        GameInstance.Instance().AchMgr.CheckNewUnlock(3, 1);
+        GameInstance.Instance().AchMgr.CheckNewUnlock(AchVisitId.WEAPON_UPGRADE_TIMES, 1);
         SoundManager.Instance().PlaySound2D(13, 1f);
     }   
     #endregion
