@@ -269,14 +269,14 @@ public class NewDiaryPanelManager : MonoBehaviour , IPanel{
 		int showMaxOffset = (showMaxDiaryId - centerDiaryId + centerId + LOOPITEM_NUM) % LOOPITEM_NUM;
 		
 		if(showMinOffset > showMaxOffset){
-			showMaxOffset += 9;
+			showMaxOffset += LOOPITEM_NUM;
 		}
 		
 		
 		int curOffsetIndex = showMinOffset;
 		
-		for(int i=showMinOffset; i<showMinOffset+9; i++){
-			curOffsetIndex = i % 9;
+		for(int i=showMinOffset; i<showMinOffset+LOOPITEM_NUM; i++){
+			curOffsetIndex = i % LOOPITEM_NUM;
 			
 			if(i > showMaxOffset){
 				SetItemValid(newDiaryItems[curOffsetIndex], false);

@@ -51,13 +51,13 @@ public class ShopPanelManager : AnimationPanel
 	{
 		this.shopMgr = shopMgr;
 		
-		coinItems = new ShopItem[6];
-		gemItems = new ShopItem[6];
-		hamburgerItems = new ShopItem[3];
+		coinItems = new ShopItem[ShopManager.COIN_NUM];
+		gemItems = new ShopItem[ShopManager.GEM_NUM];
+		hamburgerItems = new ShopItem[ShopManager.HAMBURGER_NUM];
 		
 		GameObject item;
 		
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < ShopManager.COIN_NUM; i++)
 		{
 			item = Instantiate(item_Prefab) as GameObject;
 			coinItems[i] = item.GetComponent<ShopItem>();
@@ -67,7 +67,7 @@ public class ShopPanelManager : AnimationPanel
 			item.SetActiveRecursively(false);
 		}
 		
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < ShopManager.GEM_NUM; i++)
 		{
 			item = Instantiate(item_Prefab) as GameObject;
 			gemItems[i] = item.GetComponent<ShopItem>();
@@ -77,7 +77,7 @@ public class ShopPanelManager : AnimationPanel
 			item.SetActiveRecursively(false);
 		}
 		
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < ShopManager.HAMBURGER_NUM; i++)
 		{
 			item = Instantiate(item_Prefab) as GameObject;
 			hamburgerItems[i] = item.GetComponent<ShopItem>();

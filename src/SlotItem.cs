@@ -22,15 +22,15 @@ public class SlotItem : MonoBehaviour {
 
 		num_Label.text = "X" + slot.Num + "";
 		int objectId = slot.ObjectId;
-		if (objectId == 101)
+		if (objectId == (int)SlotObjType.Coin)
 		{
 			icon_Sprite.spriteName = "Coins_icon";
 		}
-		else if (objectId == 100)
+		else if (objectId == (int)SlotObjType.Gem)
 		{
 			icon_Sprite.spriteName = "gem_icon";
 		}
-		else if (objectId == 200)
+		else if (objectId == (int)SlotObjType.Humberger)
 		{
 			icon_Sprite.spriteName = "humberger_icon";
 		}

@@ -42,7 +42,7 @@ public class SlotData
     public static void LoadData()
     {
 
-        int length = 20;
+        int length = SlotManager.NUM;
         datas = new SlotData[length];
         String[] file_data = TxtReadUtil.ReadFromFileInResources("Datas/SlotData");
         SlotData data = new SlotData();

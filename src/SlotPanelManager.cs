@@ -55,10 +55,10 @@ public class SlotPanelManager : AnimationPanel
 	{
         this.slotMgr = slotMgr;
 
-        slotItems = new SlotItem[20];
+        slotItems = new SlotItem[SlotManager.NUM];
 
         GameObject item;
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < SlotManager.NUM; i++)
         {
             item = Instantiate(slotItem_Prefab) as GameObject;
             slotItems[i] = item.GetComponent<SlotItem>();
@@ -231,7 +231,7 @@ public class SlotPanelManager : AnimationPanel
 
         int loopNum = Random.Range(minLoopNum, maxLoopNum);
         int disNum = targetId - curId;
-        targetTurnNum = loopNum * 20 + (disNum >= 0 ? disNum : (20 + disNum));
+        targetTurnNum = loopNum * SlotManager.NUM + (disNum >= 0 ? disNum : (SlotManager.NUM + disNum));
 
         m_Sloting = true;
 
@@ -249,7 +249,7 @@ public class SlotPanelManager : AnimationPanel
         turnAmout = targetTurnNum * interp;
         curTurnNum = (int)turnAmout;
 
-        int targetLocId = (curTurnNum + curId) % 20;
+        int targetLocId = (curTurnNum + curId) % SlotManager.NUM;
 
         selectedTf.transform.position = slotItems[targetLocId].transform.position;
 
