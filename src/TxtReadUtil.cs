@@ -19,8 +19,6 @@ public class TxtReadUtil {
 	public static string[] ReadFromFileInResources(string fileName)
 	{	
 		string content = Resources.Load(fileName).ToString();
-		string[] rows = content.Split('\n');		
-		
-		return rows;
+		return content.Split('\n');
 	}
 }

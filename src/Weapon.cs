@@ -129,8 +129,7 @@ public class Weapon
     {
         // Reads the level straight from the depot, so it works without a Weapon instance.
         int weaponLevel = GameData.Instance().depotData.GetData_Weapon(weaponId).level;
-        WeaponData data = WeaponData.GetWeaponData(weaponId, weaponLevel);
-        return data;
+        return WeaponData.GetWeaponData(weaponId, weaponLevel);
     }
 
 	#region 		////////////////购买拥有＋基本数值的构成
