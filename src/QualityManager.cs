@@ -1,6 +1,6 @@
 /*
  * Picks a static quality tier from device system memory and graphics memory, computing it lazily
- * on the first read of CurrentQuality and caching it through hasInit. P instead sets the tier from
+ * on the first read of CurrentQuality and caching it through hasInit. SetQualityByScreenWidth instead sets the tier from
  * screen width and can be called at any time.
  */
 using UnityEngine;
@@ -82,10 +82,10 @@ public class QualityManager
         return Quality.High;
     }
     /// <summary>
-    /// P does not set hasInit, so if CurrentQuality has not been read yet, its first read runs
+    /// SetQualityByScreenWidth does not set hasInit, so if CurrentQuality has not been read yet, its first read runs
     /// DetectQuality and replaces this value. For example, a width of 900 gives Medium.
     /// </summary>
-    public  static void P()
+    public  static void SetQualityByScreenWidth()
     {
         if(Screen.width<800)
         {

@@ -79,7 +79,7 @@ public class ShowBullManager : MonoBehaviour
         if (!isValidate)
             return;
         float bulY = targetId * 120f;
-        R(bulY);
+        SetRotation(bulY);
         GameData.Instance().depotData.lastSelectedBullId = targetId;
         DebuggerUtil.Log(" targetId=" + targetId);
         MenuPanelManager.Instance().UpdateUI_BullPrice();
@@ -88,7 +88,7 @@ public class ShowBullManager : MonoBehaviour
     public void Init()
     {
         float bulY = GameData.Instance().depotData.lastSelectedBullId * 120f;
-        R (bulY);
+        SetRotation (bulY);
     }
 
     public void OnNext()
@@ -110,7 +110,7 @@ public class ShowBullManager : MonoBehaviour
     private void
     UpdateMoveing ()
     {
-        R (tweenValue.value);
+        SetRotation (tweenValue.value);
     }
 
     public void StartMoveAnimation()
@@ -162,7 +162,7 @@ public class ShowBullManager : MonoBehaviour
 		return;
 	}
 
-    void R(float y)
+    void SetRotation(float y)
     {
         eulerVec.y = y;
         transform.localRotation = Quaternion.Euler(eulerVec);
