@@ -21,7 +21,7 @@ public class NewDiaryItem : MonoBehaviour {
 	
 	private Vector3 adjustScale = new Vector3(1,1,1);
 	
-	private float s = 239.99998f;
+	private float pixelsPerUnit = 239.99998f;
 	
 	public int DiaryId{
 		get{
@@ -89,8 +89,8 @@ public class NewDiaryItem : MonoBehaviour {
 	}
 	
 	public void UpdateUI_Scale(float baseY){
-		float y = Mathf.Abs( transform.position.y - baseY) * s;
-		// y is the vertical distance scaled by s; 0 gives 1.1, 400 gives (1 - 0.5) * 1.1 = 0.55,
+		float y = Mathf.Abs( transform.position.y - baseY) * pixelsPerUnit;
+		// y is the vertical distance scaled by pixelsPerUnit; 0 gives 1.1, 400 gives (1 - 0.5) * 1.1 = 0.55,
 		// and anything past about 436 is clamped to 0.5.
 		float scale = (1 - y/800) * 1.1f;
 		scale = Mathf.Clamp(scale, 0.5f, 1.1f);

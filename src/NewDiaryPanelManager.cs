@@ -171,14 +171,14 @@ public class NewDiaryPanelManager : MonoBehaviour , IPanel{
 		for(int i=0; i<LOOPITEM_NUM; i++){
 			// Slot and level both sit i - 4 from the center: with centerId 2, centerDiaryId 0 and
 			// total 7, i 0 writes level 3 into slot 7 and i 4 writes level 0 into slot 2.
-			int canPlay_id = (i + centerId +LOOPITEM_NUM- 4)%LOOPITEM_NUM;
+			int slot_id = (i + centerId +LOOPITEM_NUM- 4)%LOOPITEM_NUM;
 			int diary_id = (i + centerDiaryId + total - 4)%total;
 			
 			// A negative remainder appears when total is small: total 2 and i 1 give -1 % 2 = -1,
 			// which becomes level 0.
 			if(diary_id < 0){ diary_id = 0;}
 			
-			newDiaryItems[canPlay_id].UpdateUI(diary_id);
+			newDiaryItems[slot_id].UpdateUI(diary_id);
 		}
 	}
 	

@@ -154,10 +154,10 @@ public class PlayNumEffectManager : MonoBehaviour
 	{
 		DebuggerUtil.Log (" start play num Animation **** ");
 		// 添加 + - 号前缀
-		bool plug_a = true;
+		bool isPlus = true;
 		if (data.type == PlayNumEffectData.TYPE_DAMAGE_ENEMY || data.type == PlayNumEffectData.TYPE_DAMAGE_PLAYER)
 		{
-			plug_a = false;
+			isPlus = false;
 		}
 		ua.gameObject.SetActiveRecursively (true);
 		UILabel uilable = ua.gameObject.GetComponent<UILabel > ();
@@ -165,7 +165,7 @@ public class PlayNumEffectManager : MonoBehaviour
 		{
 			uilable = ua.label;
 		}
-		uilable.text = (plug_a ? "+" : "-") + data.num;
+		uilable.text = (isPlus ? "+" : "-") + data.num;
 		ua .transform.position = data.wolrdPot;
 
 		ua.StartAnimation_ByWorldPot ();

@@ -131,13 +131,13 @@ public class PlayPanel : MonoBehaviour {
 		if(showBullet && !GameInstance.Instance().IsTutorialLv())
 			bulletNumLabel.gameObject.SetActiveRecursively(true);
 
-		int weaponKin = GameData.Instance().depotData.GetCurEquipedWeaponData().bullet;
+		int bulletNum = GameData.Instance().depotData.GetCurEquipedWeaponData().bullet;
 		if (showBullet) 
-		  bulletNumLabel.text = weaponKin > 0 ? ("" + weaponKin) : "+";
+		  bulletNumLabel.text = bulletNum > 0 ? ("" + bulletNum) : "+";
 
 		// 羊肉
-		int hamburgerKin = GameData.Instance().permanentData.hamburger;
-		foodNumLabel.text = hamburgerKin > 0 ? ("" + hamburgerKin) : "+";
+		int hamburgerNum = GameData.Instance().permanentData.hamburger;
+		foodNumLabel.text = hamburgerNum > 0 ? ("" + hamburgerNum) : "+";
 	}
 
 	public void		UpdateUI_HpAndHunger()
@@ -183,9 +183,9 @@ public class PlayPanel : MonoBehaviour {
 		dayTimesLable.text = string.Empty + day;
 	}
     
-	public void  UpdateDayUI_TimesProgress(float dayTimesLable)
+	public void  UpdateDayUI_TimesProgress(float progress)
 	{
-        dayTimesProgress.value = dayTimesLable;
+        dayTimesProgress.value = progress;
 	}
 	
 	public	void  UpdateUI_Task()

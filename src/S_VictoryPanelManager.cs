@@ -557,23 +557,23 @@ public class S_VictoryPanelManager : MonoBehaviour {
     {
         List<RewardDlgData> rewardDlgDatas = new List<RewardDlgData>();
 
-        RewardDlgData tmp;
+        RewardDlgData data;
         for (int i = 0; i < rewardIds.Length; i++)
         {
             if (rewardNums[i] != 0)
             {
-                tmp = RewardDlgData.Instance().pool.Obtain();
-                tmp.name = GetBoundsIconName(rewardIds[i]);
-                tmp.num = rewardNums[i];
-                rewardDlgDatas.Add(tmp);
+                data = RewardDlgData.Instance().pool.Obtain();
+                data.name = GetBoundsIconName(rewardIds[i]);
+                data.num = rewardNums[i];
+                rewardDlgDatas.Add(data);
             }
         }
         if (gemNum > 0)
         {
-            tmp = RewardDlgData.Instance().pool.Obtain();
-            tmp.name = "gem_icon";
-            tmp.num = gemNum;
-            rewardDlgDatas.Add(tmp);
+            data = RewardDlgData.Instance().pool.Obtain();
+            data.name = "gem_icon";
+            data.num = gemNum;
+            rewardDlgDatas.Add(data);
         }
 
         if (rewardDlgDatas.Count > 0) 
