@@ -153,7 +153,7 @@ public class S_VictoryPanelManager : MonoBehaviour {
 
         bg_Sprite.spriteName = bgSpriteName_Failed;
 
-        SetItemSprite(title_Sprite, failType == 0 ? titleSpriteName_Failed_Died : titleSpriteName_Failed_Timeout);//设置字体，
+        SetItemSprite(title_Sprite, failType == FAILTYPE_DIED ? titleSpriteName_Failed_Died : titleSpriteName_Failed_Timeout);//设置字体，
 
         M3DUtil.SetItemVisible(next_Sprite, false, true);
         M3DUtil.SetItemVisible(upgrade_Sprite, true, true);
@@ -267,7 +267,7 @@ public class S_VictoryPanelManager : MonoBehaviour {
             diary.StarNum = getStarNum;//如果超过纪录（星级更多，或星级相同而分数更高），则替换
             diary.Score = score;
             diary.KillAlieNum = killAilenNum;
-            diary.TimeLeft = (int)timeLeft;
+            diary.TimeLeft = timeLeft;
             diary.Hurt = hurt;
         }
 
@@ -557,23 +557,23 @@ public class S_VictoryPanelManager : MonoBehaviour {
     {
         List<RewardDlgData> rewardDlgDatas = new List<RewardDlgData>();
 
-        RewardDlgData tmp;
+        RewardDlgData data;
         for (int i = 0; i < rewardIds.Length; i++)
         {
             if (rewardNums[i] != 0)
             {
-                tmp = RewardDlgData.Instance().pool.Obtain();
-                tmp.name = GetBoundsIconName(rewardIds[i]);
-                tmp.num = rewardNums[i];
-                rewardDlgDatas.Add(tmp);
+                data = RewardDlgData.Instance().pool.Obtain();
+                data.name = GetBoundsIconName(rewardIds[i]);
+                data.num = rewardNums[i];
+                rewardDlgDatas.Add(data);
             }
         }
         if (gemNum > 0)
         {
-            tmp = RewardDlgData.Instance().pool.Obtain();
-            tmp.name = "gem_icon";
-            tmp.num = gemNum;
-            rewardDlgDatas.Add(tmp);
+            data = RewardDlgData.Instance().pool.Obtain();
+            data.name = "gem_icon";
+            data.num = gemNum;
+            rewardDlgDatas.Add(data);
         }
 
         if (rewardDlgDatas.Count > 0) 

@@ -129,8 +129,7 @@ public class Weapon
     {
         // Reads the level straight from the depot, so it works without a Weapon instance.
         int weaponLevel = GameData.Instance().depotData.GetData_Weapon(weaponId).level;
-        WeaponData data = WeaponData.GetWeaponData(weaponId, weaponLevel);
-        return data;
+        return WeaponData.GetWeaponData(weaponId, weaponLevel);
     }
 
 	#region 		////////////////购买拥有＋基本数值的构成
@@ -173,7 +172,7 @@ public class Weapon
         ReloadBulleted();
         depotData_Weapon.own = true;
         
-        GameInstance.Instance().AchMgr.CheckNewUnlock(2, 1);
+        GameInstance.Instance().AchMgr.CheckNewUnlock(AchVisitId.WEAPON_NUM, 1);
         SoundManager.Instance().PlaySound2D(13, 1f);
     }
 
@@ -183,7 +182,7 @@ public class Weapon
         ReloadBulleted();
         depotData_Weapon.own = true;
 
-        GameInstance.Instance().AchMgr.CheckNewUnlock(2, 1);
+        GameInstance.Instance().AchMgr.CheckNewUnlock(AchVisitId.WEAPON_NUM, 1);
     }
 
     public void Updgrade()
@@ -291,7 +290,7 @@ public class Weapon
         // offset by the weapon id.
         Platform.FlurryLogEvent(Platform.WEAPON_0_UPGRADE + id, Level);
         Level++;
-        GameInstance.Instance().AchMgr.CheckNewUnlock(3, 1);
+        GameInstance.Instance().AchMgr.CheckNewUnlock(AchVisitId.WEAPON_UPGRADE_TIMES, 1);
         SoundManager.Instance().PlaySound2D(13, 1f);
     }   
     #endregion
