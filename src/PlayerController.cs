@@ -55,8 +55,8 @@ public class PlayerController : MonoBehaviour {
 			if(modelObject == null) {
 				modelObject = GameObject.Find("_" + this.name);
 			}
-			animationComponent = (Animation)modelObject.GetComponent<Animation>();
-			animalAnimationEvent = (AnimalAnimationEvent)modelObject.GetComponent<AnimalAnimationEvent>();
+			animationComponent = modelObject.GetComponent<Animation>();
+			animalAnimationEvent = modelObject.GetComponent<AnimalAnimationEvent>();
 			animalAnimationEvent.SetAnimal(animal);
 		}
 
@@ -273,7 +273,7 @@ public class PlayerController : MonoBehaviour {
 		}
 
 		if(other.name == "Rake" || other.name == "Rake(Clone)") {
-			Rake rake = other.gameObject.GetComponentInChildren<Rake>() as Rake;
+			Rake rake = other.gameObject.GetComponentInChildren<Rake>();
 			rake.StartAnimation(animal);
 			animal.OnRaked(other.gameObject.transform.position);
 		}
@@ -357,7 +357,7 @@ public class PlayerController : MonoBehaviour {
 			GameObject obj = (GameObject)Instantiate(prefab_propup, originPos, this.transform.rotation);
 			props.Add(obj);
 			targetAnimal.AddTrackedMissile(obj);
-			Missile missileScript = obj.GetComponent<Missile>() as Missile;
+			Missile missileScript = obj.GetComponent<Missile>();
 			missileScript.OnStartMissile(animal, targetAnimal, props, animal.GetNextLineNo(), transform.forward, fromRebound);
 		}
 	}
@@ -371,7 +371,7 @@ public class PlayerController : MonoBehaviour {
 			originPos.y += 5.0f;
 			GameObject obj = (GameObject)Instantiate(UFO, originPos, this.transform.rotation);
 			UFOs.Add(obj);
-			UFO UFOScript = obj.GetComponent<UFO>() as UFO;
+			UFO UFOScript = obj.GetComponent<UFO>();
 			UFOScript.OnStartMissile(animal, targetAnimal, UFOs, animal.GetNextLineNo(), transform.forward, fromRebound);
 		}
 	}
