@@ -385,7 +385,7 @@ public class BullPlayerController : IInteract
 
     private void OpenRagdoll()
     {
-        Vector3 tmpV = rigidbody.velocity;
+        Vector3 velocity = rigidbody.velocity;
 
         isRagdoll = true;
         player.OnRagdoll();
@@ -395,7 +395,7 @@ public class BullPlayerController : IInteract
 
         SetJointConnetBody();
 
-        RagdollRigidbody.velocity = tmpV;
+        RagdollRigidbody.velocity = velocity;
 
         Camera.mainCamera.GetComponent<CameraSmoothFollow>().StartShockEffect();
         SoundManager.Instance().PlaySound3D(100, ActualCenter, 1);
@@ -799,10 +799,10 @@ public class BullPlayerController : IInteract
 
     private void CheckGrounded(Collision collision)
     {
-        float a1 = capsule.bounds.min.y + capsule.radius * 0.6f;
+        float groundContactY = capsule.bounds.min.y + capsule.radius * 0.6f;
         foreach (ContactPoint contact in collision.contacts)
         {
-            if (contact.point.y < a1)
+            if (contact.point.y < groundContactY)
             {
                 if (isKinematic(collision))
                 {
@@ -1218,16 +1218,16 @@ public class BullPlayerController : IInteract
 
     void Common_Attack(Rigidbody rg, GameObject enemy, bool isEnemy, bool isPeople)
     {
-        float bll = 0.1f;
+        float minHeadTurnRatio = 0.1f;
         float minV = 3;
         if (isEnemy)
         {
-            bll = 0.3f;
+            minHeadTurnRatio = 0.3f;
             minV = 5;
         }
         Vector3 aglesV = headSC.TargetAngles;
         float abs = Mathf.Abs(aglesV.y) + Mathf.Abs(aglesV.z);
-        if (abs > 360 * bll)
+        if (abs > 360 * minHeadTurnRatio)
         {
             if (isEnemy)
             {
@@ -1842,12 +1842,12 @@ public class BullPlayerController : IInteract
     {
         Vector3 bP = collider.bounds.center;
 
-        Collider[] oj = Physics.OverlapSphere(bP, 5.0f);
+        Collider[] colliders = Physics.OverlapSphere(bP, 5.0f);
         nearestGO = null;
         minDst = 0;
-        for (int i = 0; i < oj.Length; i++)
+        for (int i = 0; i < colliders.Length; i++)
         {
-            Transform tf = oj[i].transform;
+            Transform tf = colliders[i].transform;
             if (tf.rigidbody == null)
             {
                 continue;
@@ -2107,8 +2107,8 @@ public class BullPlayerController : IInteract
         {
             stPot.y = topY;
             endPot.y = topY;
-            int player = (1 << LayerMask.NameToLayer("Player")) | (1 << LayerMask.NameToLayer("MUI"));
-            int mask_temp = ~ player;
+            int ignoredLayers = (1 << LayerMask.NameToLayer("Player")) | (1 << LayerMask.NameToLayer("MUI"));
+            int mask_temp = ~ ignoredLayers;
             
             RaycastHit[] infs = Physics.CapsuleCastAll(stPot, endPot, 0.65f, Vector3.down, disH, mask_temp);
 
@@ -2147,7 +2147,7 @@ public class BullPlayerController : IInteract
         }
     }
 
-    void Drawtt()
+    void DrawLastGroundedLine()
     {
         Debug.DrawLine(runningData.LastGroundedPot, transform.position, Color.red);
     }
