@@ -149,9 +149,9 @@ public class BombController : IInteract
 				SimulatorWorldController.instance.IHM.AttackComplexObject("Enemy",transform,target,dir,strength,damage,AttackEffect.BOMB_UP,onceAttackedObjects);
 				break;
 			case MainInteractObjectType.BULL:
-				string huntName = TALSALIOUtil.GetTrueName(name);
-				bool flag = huntName == "MissileShell" || huntName =="BeerShell" || huntName =="AtomaicTankShell";
-				damage = flag ? damage / 10 : damage;
+				string trueName = TALSALIOUtil.GetTrueName(name);
+				bool isWeaponShell = trueName == "MissileShell" || trueName =="BeerShell" || trueName =="AtomaicTankShell";
+				damage = isWeaponShell ? damage / 10 : damage;
 				SimulatorWorldController.instance.IHM.AttackComplexObject("Bull",transform,target,dir,strength,damage,AttackEffect.BOMB_UP,onceAttackedObjects);
 				break;
 			case MainInteractObjectType.FIGHTBULL:

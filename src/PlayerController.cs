@@ -407,12 +407,12 @@ public class PlayerController : MonoBehaviour {
 	public void OnJoystickMove (MovingJoystick move) {
 		float factorX = move.joystickAxis.y;
 		float factorY = move.joystickAxis.x;
-		float __oldMagnitute = Mathf.Sqrt(factorX * factorX + factorY * factorY);
+		float magnitude = Mathf.Sqrt(factorX * factorX + factorY * factorY);
 
 		switch(WorldController.playerSetting.controlMode) {
 		case PlayerSetting.ControlMode.JOYSTICK_FIXEDVIEW: {
 			motor.movementDirection = startControllerDir * factorX + hDir * factorY;
-			motor.movementDirection *= __oldMagnitute;
+			motor.movementDirection *= magnitude;
 			motor.facingDirection = startControllerDir * factorX + hDir * factorY * 0.2f;
 			
 		}

@@ -46,13 +46,13 @@ public class TestPhysicsLayer : MonoBehaviour {
 
 			int posKeyZ = i / 4;
 			int posKeyX = i % 4;
-			float z, x;
+			float left, top;
 			
-			z = -200;
-			x = 200;
+			left = -200;
+			top = 200;
 
-			float mx = z + (posKeyX+0.5f)*100;
-			float mz = x - (posKeyZ+0.5f)*100;
+			float mx = left + (posKeyX+0.5f)*100;
+			float mz = top - (posKeyZ+0.5f)*100;
 
 
 
