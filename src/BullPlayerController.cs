@@ -1246,8 +1246,7 @@ public class BullPlayerController : IInteract
         // attack colliding effect
         else if (player.Speed_PlaneXZ.sqrMagnitude > minV * minV)
         {
-            const float aN = 10;
-            float strength = aN;
+            float strength = 10;
             if (isEnemy)
             {
                 if (!GameInstance.Instance().IsTutorialLv())
@@ -1440,9 +1439,7 @@ public class BullPlayerController : IInteract
         AnimationEvent attackStartEvent = new AnimationEvent();
         attackStartEvent.functionName = "AttackEvent_Start";
 
-        float at = 0.018f;
-
-        attackStartEvent.time = at;
+        attackStartEvent.time = 0.018f;
         attackState.clip.AddEvent(attackStartEvent);
 
         AnimationEvent attackOverEvent = new AnimationEvent();

@@ -199,8 +199,7 @@ public class CameraSmoothFollow : MonoBehaviour {
 	{
 		get
 		{
-			Vector3 pot = targetPosition;
-			return pot;
+			return targetPosition;
 		}
 	}
 	

@@ -89,8 +89,7 @@ public class FoodsManager : MonoBehaviour {
     FoodController GetRandomFood () {
         int fIndex = Random.Range(0, 7);
         if (foodsNum[fIndex] >= 2) return null;
-         FoodController fC = ResourceMgr.Instance().GetFoodController(fIndex);
-         return fC;
+         return ResourceMgr.Instance().GetFoodController(fIndex);
     }
 
     FoodPot GetRandomFoodPot () {
