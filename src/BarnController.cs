@@ -116,7 +116,7 @@ public class BarnController : IInteract {
 	/**开始外星人攻击*/
 	public void StartAlienAttack(){
 		// 生成3个攻击者
-		for(int i=0;i<3;i++)  
+		for(int i=0;i<attackAlienNum;i++)  
 			GenerateEnemy(i,0);
 	}
 	
@@ -125,7 +125,7 @@ public class BarnController : IInteract {
 		if(isStartAttacked) return;
 		
 		// 生成3个攻击者
-		for(int i=0;i<3;i++){
+		for(int i=0;i<attackAlienNum;i++){
 			int randomRoute = UnityEngine.Random.Range(0,refreshPots.Length);
 			GenerateEnemy(i,randomRoute);
 		}
