@@ -574,12 +574,12 @@ public class CameraSmoothFollow : MonoBehaviour {
 		Vector3 ray1 = new Vector3(0f,0f,1f);
 		Vector3 ray2 = new Vector3(bullPC.joystickValue.x,0,bullPC.joystickValue.y);
 		
-		float a = MathUtil.AngleAroundAxis(ray1,ray2,Vector3.up);
+		float angle = MathUtil.AngleAroundAxis(ray1,ray2,Vector3.up);
 
-		transform.RotateAround(targetPosition, Vector3.up, a);
+		transform.RotateAround(targetPosition, Vector3.up, angle);
 
 		
-		Debug.Log(" joystick move angle=" + a + " oldQuaternion="+ oldQuaternion + " curQuaternion="+transform.rotation);
+		Debug.Log(" joystick move angle=" + angle + " oldQuaternion="+ oldQuaternion + " curQuaternion="+transform.rotation);
 	}
 	
 	void OnJoystickRotateCamera()
@@ -598,14 +598,14 @@ public class CameraSmoothFollow : MonoBehaviour {
 
 	void UpdateFling()
 	{
-		Vector2 temp = bullPC.flingVector2*0.03f;
+		Vector2 fling = bullPC.flingVector2*0.03f;
 		// After scaling by 0.03 the fling is ignored below a length of 0.5, i.e. a raw fling under
 		// about 16.7.
-		if (temp.sqrMagnitude < 0.25f)
+		if (fling.sqrMagnitude < 0.25f)
 		{
 			return;
 		}
-		RotateCamare(temp);
+		RotateCamare(fling);
 		// Each frame the stored fling decays toward zero by deltaTime × 2, about 3.3% at 60 fps.
 		bullPC.flingVector2 = Vector2.Lerp(bullPC.flingVector2,Vector2.zero,Time.deltaTime*2f);
 	}

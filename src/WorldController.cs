@@ -285,9 +285,9 @@ public class WorldController : MonoBehaviour {
 						threatTarget = animal;
 						minVlue = Vector3.Distance(self.center, animal.center);
 					} else {
-						float factor = Vector3.Distance(self.center, animal.center) ;
-						if(factor < minVlue) {
-							minVlue = factor;
+						float dst = Vector3.Distance(self.center, animal.center) ;
+						if(dst < minVlue) {
+							minVlue = dst;
 							threatTarget = animal;
 						}
 					}
@@ -297,9 +297,9 @@ public class WorldController : MonoBehaviour {
 					threatTarget = animal;
 					minVlue = Vector3.Distance(self.center, animal.center);
 				} else {
-					float factor = Vector3.Distance(self.center, animal.center) ;
-					if(factor < minVlue) {
-						minVlue = factor;
+					float dst = Vector3.Distance(self.center, animal.center) ;
+					if(dst < minVlue) {
+						minVlue = dst;
 						threatTarget = animal;
 					}
 				}
